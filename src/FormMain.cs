@@ -134,7 +134,7 @@ namespace every_back
                 else
                 {
                     // 位置情報保存
-                    if (UserSettingsManager.PlaceType == PlaceType.Absolute)
+                    if (UserSettingsManager.PlaceType == WindowPlaceTypes.LastPosition)
                     {
                         UserSettingsManager.WindowLocation = this.Location;
                     }
@@ -166,7 +166,7 @@ namespace every_back
             }
             else
             {
-                if (UserSettingsManager.PlaceType == PlaceType.Absolute)
+                if (UserSettingsManager.PlaceType == WindowPlaceTypes.LastPosition)
                 {
                     UserSettingsManager.WindowLocation = this.Location;
                 }

@@ -84,7 +84,7 @@ namespace every_back.ixmeren
 			if (this.toolHistories.SelectedIndex == 0)
 			{
 				this.StartCompareActions();	//開始
-				this._rootSourcePath = this._backup +"\\"+ this._baseHist.Name;
+				this._rootSourcePath = this._backup +Path.DirectorySeparatorChar+ this._baseHist.Name;
 				this._rootTargetPath = this._monitor;
 				this.bgwork.RunWorkerAsync(new diff.WorkerArguments(this._rootSourcePath, this._rootTargetPath));
 
@@ -108,8 +108,8 @@ namespace every_back.ixmeren
 				if (path != "")
 				{
 					this.StartCompareActions();	//開始
-					this._rootSourcePath = this._backup + "\\" + this._baseHist.Name;
-					this._rootTargetPath = this._backup + "\\" + path;
+					this._rootSourcePath = this._backup + Path.DirectorySeparatorChar + this._baseHist.Name;
+					this._rootTargetPath = this._backup + Path.DirectorySeparatorChar + path;
 					this.bgwork.RunWorkerAsync(new diff.WorkerArguments(this._rootSourcePath, this._rootTargetPath));
 				}
 			}
@@ -121,7 +121,7 @@ namespace every_back.ixmeren
 		private void FormCompare_Load(object sender, EventArgs e)
 		{
 			this.StartCompareActions();	//開始
-			this._rootSourcePath = this._backup +"\\"+ this._baseHist.Name;
+			this._rootSourcePath = this._backup +Path.DirectorySeparatorChar+ this._baseHist.Name;
 			this._rootTargetPath = this._monitor;
 			this.bgwork.RunWorkerAsync(new diff.WorkerArguments(this._rootSourcePath, this._rootTargetPath));
 		}
@@ -198,7 +198,7 @@ namespace every_back.ixmeren
 					if (srcName != "")
 					//左側に存在する場合
 					{
-						srcArray[i] = new diff.Difference(src.Path + @"\" + srcName, src.Path, diff.DifferenceTypes.None);
+						srcArray[i] = new diff.Difference(src.Path + Path.DirectorySeparatorChar + srcName, src.Path, diff.DifferenceTypes.None);
 					}
 					else
 					//存在しないので空データとして保持
@@ -218,7 +218,7 @@ namespace every_back.ixmeren
 					if (trgName != "")
 					//右側に存在する場合
 					{
-						trgArray[i] = new diff.Difference(trg.Path + @"\" + trgName, trg.Path, diff.DifferenceTypes.None);
+						trgArray[i] = new diff.Difference(trg.Path + Path.DirectorySeparatorChar + trgName, trg.Path, diff.DifferenceTypes.None);
 					}
 					else
 					//存在しないので空データとして保持
@@ -284,7 +284,7 @@ namespace every_back.ixmeren
 					if (srcName != "")
 					//左側に存在する場合
 					{
-						srcArray[i] = new diff.Difference(src.Path + @"\" + srcName, src.Path, diff.DifferenceTypes.None);
+						srcArray[i] = new diff.Difference(src.Path + Path.DirectorySeparatorChar + srcName, src.Path, diff.DifferenceTypes.None);
 					}
 					else
 					//存在しないので空データとして保持
@@ -304,7 +304,7 @@ namespace every_back.ixmeren
 					if (trgName != "")
 					//右側に存在する場合
 					{
-						trgArray[i] = new diff.Difference(trg.Path + @"\" + trgName, trg.Path, diff.DifferenceTypes.None);
+						trgArray[i] = new diff.Difference(trg.Path + Path.DirectorySeparatorChar + trgName, trg.Path, diff.DifferenceTypes.None);
 					}
 					else
 					//存在しないので空データとして保持
@@ -446,7 +446,7 @@ namespace every_back.ixmeren
 						}
 					}
 					args.SourceDirs[i] = (srcName != "")
-						? new diff.Difference(args.SourcePath + @"\" + srcName, args.SourcePath, diff.DifferenceTypes.None)
+						? new diff.Difference(args.SourcePath + Path.DirectorySeparatorChar + srcName, args.SourcePath, diff.DifferenceTypes.None)
 						: new diff.Difference(dirs[i].Path, args.TargetPath, diff.DifferenceTypes.Remove);
 
 					String trgName = "";
@@ -459,7 +459,7 @@ namespace every_back.ixmeren
 						}
 					}
 					args.TargetDirs[i] = (trgName != "")
-						? new diff.Difference(args.TargetPath + @"\" + trgName, args.TargetPath, diff.DifferenceTypes.None)
+						? new diff.Difference(args.TargetPath + Path.DirectorySeparatorChar + trgName, args.TargetPath, diff.DifferenceTypes.None)
 						: new diff.Difference(dirs[i].Path, args.SourcePath, diff.DifferenceTypes.Remove);
 
 					//データがありあつ
@@ -514,7 +514,7 @@ namespace every_back.ixmeren
 						}
 					}
 					args.SourceFiles[i] = (srcName != "")
-						? new diff.Difference(args.SourcePath + @"\" + srcName, args.SourcePath, diff.DifferenceTypes.None)
+						? new diff.Difference(args.SourcePath + Path.DirectorySeparatorChar + srcName, args.SourcePath, diff.DifferenceTypes.None)
 						: new diff.Difference(files[i].Path, args.TargetPath, diff.DifferenceTypes.Remove);
 
 					String trgName = "";
@@ -527,7 +527,7 @@ namespace every_back.ixmeren
 						}
 					}
 					args.TargetFiles[i] = (trgName != "")
-						? new diff.Difference(args.TargetPath + @"\" + trgName, args.TargetPath, diff.DifferenceTypes.None)
+						? new diff.Difference(args.TargetPath + Path.DirectorySeparatorChar + trgName, args.TargetPath, diff.DifferenceTypes.None)
 						: new diff.Difference(files[i].Path, args.SourcePath, diff.DifferenceTypes.Remove);
 
 					//データがありあつ

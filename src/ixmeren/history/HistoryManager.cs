@@ -54,7 +54,7 @@ namespace every_back.ixmeren.history {
 		public HistoryManager(string path, int id) {
 
 			this.FilePath = path;
-			this.FileName = string.Format("{0}\\eb_{1:D4}.bklog", path, id);
+			this.FileName = string.Format("{0}{1}eb_{2:D4}.bklog", path, Path.DirectorySeparatorChar, id);
 			this.Locked = false;
 
 		}

@@ -176,7 +176,7 @@ namespace every_back.ixmeren.setting {
 		static UserSettingsManager() {
 
 			UserSettingsManager.TaskEntryUserLimiter = TaskEntrySystemLimiter;
-			_configPath = String.Format(@"{0}\{1}", Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), Application.ProductName);
+			_configPath = String.Format("{0}{1}{2}", Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), Path.DirectorySeparatorChar, Application.ProductName);
 			if (!Directory.Exists(_configPath)) {
 				Directory.CreateDirectory(_configPath);
 			}
@@ -279,7 +279,7 @@ namespace every_back.ixmeren.setting {
 
 			string buff = "";
 
-			if (!File.Exists(_configPath + "\\" + _fileName)) {
+			if (!File.Exists(_configPath + Path.DirectorySeparatorChar + _fileName)) {
 
 				return;
 
@@ -287,7 +287,7 @@ namespace every_back.ixmeren.setting {
 
 			try {
 
-				buff = File.ReadAllText(_configPath + @"\" + _fileName, Encoding.Unicode);
+				buff = File.ReadAllText(_configPath + Path.DirectorySeparatorChar + _fileName, Encoding.Unicode);
 				buff = EncryptProvider.ToDecrypt(buff);
 
 				if (buff != "") {
@@ -418,7 +418,7 @@ namespace every_back.ixmeren.setting {
 
 			try {
 				
-				File.WriteAllText(_configPath + @"\" + _fileName, EncryptProvider.ToEncrypt(sb.ToString()), Encoding.Unicode);
+				File.WriteAllText(_configPath + Path.DirectorySeparatorChar + _fileName, EncryptProvider.ToEncrypt(sb.ToString()), Encoding.Unicode);
 
 			} catch (Exception e) {
 

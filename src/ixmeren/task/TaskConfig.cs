@@ -638,7 +638,7 @@ namespace every_back.ixmeren.task {
 				if (this._lastModifyName == "") return true;
 
 				//...バックアップパスのファイル参照
-				string bf = this.BackupPath + @"\" + this._lastModifyName;
+				string bf = this.BackupPath + Path.DirectorySeparatorChar + this._lastModifyName;
 				if (!Directory.Exists(bf)) return true;
 
 				try {

@@ -340,7 +340,7 @@ namespace every_back.ixmeren.task
 
                         checkDate = DateTime.Now;
                         fileName = string.Format("{0}_{1}_{2:yyyyMMdd_HHmmss}", Path.GetFileName(conf.MonitorPath), conf.Id, checkDate);
-                        destination = conf.BackupPath + "\\" + fileName;
+                        destination = conf.BackupPath + Path.DirectorySeparatorChar + fileName;
 
                         FileProcessManager.CopyStore(conf.MonitorPath, destination, ref conf);
                         if (!conf.IsCancel)
@@ -448,7 +448,7 @@ namespace every_back.ixmeren.task
                 if (0 <= cpr)
                     break;
 
-                string jobPath = conf.BackupPath + @"\" + h.Name;
+                string jobPath = conf.BackupPath + Path.DirectorySeparatorChar + h.Name;
                 try
                 {
                     if (Directory.Exists(jobPath))
@@ -488,7 +488,7 @@ namespace every_back.ixmeren.task
                     break;
 
                 History h = hm.List[0];
-                string jobPath = conf.BackupPath + @"\" + h.Name;
+                string jobPath = conf.BackupPath + Path.DirectorySeparatorChar + h.Name;
                 try
                 {
                     if (Directory.Exists(jobPath))
@@ -541,7 +541,7 @@ namespace every_back.ixmeren.task
             while (conf.BackupGenerationLimit < hm.List.Count)
             {
                 History h = hm.List[0];
-                string jobPath = conf.BackupPath + @"\" + h.Name;
+                string jobPath = conf.BackupPath + Path.DirectorySeparatorChar + h.Name;
                 try
                 {
                     if (Directory.Exists(jobPath))

@@ -6,8 +6,6 @@ using System.Security.Cryptography;
 
 using every_back.ixmeren.task;
 
-using Microsoft.WindowsAPICodePack;
-using Microsoft.WindowsAPICodePack.Shell;
 
 namespace every_back.ixmeren.utils {
     /// <summary>
