@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Threading;
@@ -83,9 +84,9 @@ namespace every_back
             {
                 polling.Rows.Add(PollingName(type), type);
             }
-            this.comboPolling.DataSource = polling;
             this.comboPolling.DisplayMember = "Name";
             this.comboPolling.ValueMember = "Type";
+            this.comboPolling.DataSource = polling;
 
             StorageTermTable terms = new StorageTermTable();
             terms.Rows.Add("無期限", StorageTerms.None);
@@ -94,9 +95,9 @@ namespace every_back
             terms.Rows.Add("1ヶ月", StorageTerms.Month);
             terms.Rows.Add("半年", StorageTerms.YearHalf);
             terms.Rows.Add("1年", StorageTerms.Year);
-            this.comboStorageTerm.DataSource = terms;
             this.comboStorageTerm.DisplayMember = "Name";
             this.comboStorageTerm.ValueMember = "Type";
+            this.comboStorageTerm.DataSource = terms;
         }
 
         /// <summary>
@@ -124,7 +125,7 @@ namespace every_back
         private void comboPolling_SelectedIndexChanged(object sender, EventArgs e)
         {
             TaskConfig check = new TaskConfig();
-            check.Polling = this.comboPolling.SelectedValue is PollingTypes ? (PollingTypes)this.comboPolling.SelectedValue : PollingTypes.Nothing;
+            check.Polling = (PollingTypes)SelectedValue(this.comboPolling);
 
             PollingTimeTable times = new PollingTimeTable();
             if (check.IsOrderByDays || check.IsOrderByWeeks)
@@ -138,10 +139,31 @@ namespace every_back
                     times.Rows.Add(String.Format("{0}日", d), d);
                 times.Rows.Add("末日", (short)0);
             }
-            this.comboPollingTime.DataSource = times;
             this.comboPollingTime.DisplayMember = "Name";
             this.comboPollingTime.ValueMember = "Type";
+            this.comboPollingTime.DataSource = times;
             this.comboPollingTime.Enabled = 0 < times.Rows.Count;
+        }
+
+        /// <summary>
+        /// 選択肢の値を選ぶ（表の値は列挙型のまま、または数値で保持されるため数値で比べる）
+        /// </summary>
+        private static void SelectValue(ComboBox combo, int value)
+        {
+            DataTable table = (DataTable)combo.DataSource;
+            for (int i = 0; i < table.Rows.Count; i++)
+            {
+                if (Convert.ToInt32(table.Rows[i]["Type"]) == value)
+                    combo.SelectedIndex = i;
+            }
+        }
+
+        /// <summary>
+        /// 選択中の値（未選択は0）
+        /// </summary>
+        private static int SelectedValue(ComboBox combo)
+        {
+            return combo.SelectedIndex < 0 ? 0 : Convert.ToInt32(combo.SelectedValue);
         }
 
         /// <summary>
@@ -153,15 +175,13 @@ namespace every_back
             this.textTagGroup.Text = this.conf.TagGroup;
             this.textMonitorPath.Text = this.conf.MonitorPath;
             this.textBackupPath.Text = this.conf.BackupPath;
-            this.comboPolling.SelectedValue = this.conf.Polling;
-            comboPolling_SelectedIndexChanged(this.comboPolling, EventArgs.Empty);
-            if (this.comboPollingTime.Enabled)
-                this.comboPollingTime.SelectedValue = this.conf.PollingTime;
+            SelectValue(this.comboPolling, (int)this.conf.Polling);
+            SelectValue(this.comboPollingTime, this.conf.PollingTime);
             this.checkDiffToSaved.Checked = this.conf.IsDiffToSaved;
             this.checkCurrentDirectory.Checked = this.conf.IsCurrentDirectory;
             this.checkCompressionSaving.Checked = this.conf.IsCompressionSaving;
             this.numericSizeLimiter.Value = this.conf.BackupSizeLimiter;
-            this.comboStorageTerm.SelectedValue = this.conf.StorageTerm;
+            SelectValue(this.comboStorageTerm, (int)this.conf.StorageTerm);
             this.numericGenerationLimit.Value = this.conf.BackupGenerationLimit;
             this.Text = this.conf.Id == -1 ? "タスクの追加" : "タスクの設定 - " + this.conf.Name;
         }
@@ -253,13 +273,13 @@ namespace every_back
             c.TagGroup = this.textTagGroup.Text.Trim();
             c.MonitorPath = monitor;
             c.BackupPath = backup;
-            c.Polling = (PollingTypes)this.comboPolling.SelectedValue;
-            c.PollingTime = this.comboPollingTime.SelectedValue is short ? (short)this.comboPollingTime.SelectedValue : (short)0;
+            c.Polling = (PollingTypes)SelectedValue(this.comboPolling);
+            c.PollingTime = (short)SelectedValue(this.comboPollingTime);
             c.IsDiffToSaved = this.checkDiffToSaved.Checked;
             c.IsCurrentDirectory = this.checkCurrentDirectory.Checked;
             c.IsCompressionSaving = this.checkCompressionSaving.Checked;
             c.BackupSizeLimiter = (long)this.numericSizeLimiter.Value;
-            c.StorageTerm = (StorageTerms)this.comboStorageTerm.SelectedValue;
+            c.StorageTerm = (StorageTerms)SelectedValue(this.comboStorageTerm);
             c.BackupGenerationLimit = (int)this.numericGenerationLimit.Value;
             c.TaskMode = (c.Polling == PollingTypes.Nothing ? TaskModes.Pause : TaskModes.Normal);
             return c;
@@ -419,6 +439,10 @@ namespace every_back
                     {
                         MessageBox.Show(ex.Message, "エラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }));
+                }
+                if (this.IsHandleCreated && !this.IsDisposed)
+                {
+                    this.BeginInvoke(new MethodInvoker(this.RefreshHistory));
                 }
             });
             t.IsBackground = true;

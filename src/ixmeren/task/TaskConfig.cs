@@ -668,7 +668,7 @@ namespace every_back.ixmeren.task {
 
 							tmps2.RemoveAt(ct);
 
-							if (mdate.CompareTo(bdate) != 0) return true;
+							if (mdate.Ticks / 10 != bdate.Ticks / 10) return true;	// 複写先の日時はマイクロ秒単位(Mono)
 
 						}
 
@@ -702,7 +702,7 @@ namespace every_back.ixmeren.task {
 
 							bmf.RemoveAt(ct);
 
-							if (mfd.CompareTo(bfd) != 0) return true;
+							if (mfd.Ticks / 10 != bfd.Ticks / 10) return true;	// 複写先の日時はマイクロ秒単位(Mono)
 
 						}
 					

@@ -128,6 +128,7 @@ namespace every_back.ixmeren.utils {
                         if (conf.IsCancel) break;
                         CopyStore(sd, dest + Path.GetFileName(sd), ref conf);
                     }
+                    SetDirectoryAttributes(src, dest); // 中身の複写で変わった更新日時を戻す(Monoでは作成日時＝更新日時)
                 }
                 else {
                     if (conf.IsCompressionSaving) {

@@ -1,0 +1,108 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using every_back.ixmeren.controls.button;
+using every_back.ixmeren.mode;
+using every_back.ixmeren.setting;
+using every_back.ixmeren.task;
+using Xunit;
+
+namespace every_back.Tests
+{
+    public class MainWindowTests
+    {
+        private static TaskButton[] Buttons(FormMain main)
+        {
+            return ((Control)TestEnv.Get(main, "taskPanel")).Controls.Cast<TaskButton>().ToArray();
+        }
+
+        private static string[] VisibleNames(FormMain main)
+        {
+            return Buttons(main).Where(b => b.Visible).Select(b => b.Id == -1 ? "+" : b.Name).ToArray();
+        }
+
+        /// <summary>Three tasks in two groups: one paused, one with a missing folder, one monitoring.</summary>
+        private static FormMain OpenWithThreeTasks()
+        {
+            TestEnv.Reset();
+            UserSettingsManager.TaskEntryUserLimiter = UserSettingsManager.TaskEntrySystemLimiter;
+            string folder = TestEnv.NewFolder();
+            // a weekly task that is not due today: it stays 監視中
+            PollingTypes notToday = DateTime.Now.DayOfWeek == DayOfWeek.Monday ? PollingTypes.TimerIntervalTypeOf2Weeks : PollingTypes.TimerIntervalTypeOf1Weeks;
+            TaskManager.Configs.Add(TestEnv.Task("paused", "A", folder, folder + "_bk", PollingTypes.Nothing));
+            TaskManager.Configs.Add(TestEnv.Task("missing", "A", folder + "_none", folder + "_bk", PollingTypes.TimerIntervalTypeOf1Minites));
+            TaskManager.Configs.Add(TestEnv.Task("watching", "B", folder, TestEnv.NewFolder(), notToday));
+            System.IO.Directory.CreateDirectory(folder + "_bk");
+            TaskManager.Write();
+            TaskManager.Configs.Clear();
+            return TestEnv.OpenMain();
+        }
+
+        [Fact]
+        public void StartsWithAButtonForEachTaskInTheTaskList()
+        {
+            TestEnv.Reset();
+            string folder = TestEnv.NewFolder();
+            TaskManager.Configs.Add(TestEnv.Task("docs", "A", folder, folder, PollingTypes.Nothing));
+            TaskManager.Configs.Add(TestEnv.Task("photos", "B", folder, folder, PollingTypes.Nothing));
+            TaskManager.Write();
+            TaskManager.Configs.Clear();
+
+            FormMain main = TestEnv.OpenMain();
+            try
+            {
+                Assert.Equal(new[] { "+", "docs", "photos" }, Buttons(main).Select(b => b.Id == -1 ? "+" : b.Name).ToArray());
+                Assert.Equal(TaskModes.Add, Buttons(main)[0].TaskMode);
+                Assert.All(Buttons(main).Skip(1), b => Assert.Equal(TaskModes.Pause, b.TaskMode));
+            }
+            finally
+            {
+                TestEnv.CloseMain(main);
+            }
+        }
+
+        [Fact]
+        public void SearchShowsOnlyTheTasksOfTheGroupAndOfTheState()
+        {
+            FormMain main = OpenWithThreeTasks();
+            try
+            {
+                ToolStripTextBox box = (ToolStripTextBox)TestEnv.Get(main, "textBoxTagGroup");
+                box.Text = "A";
+                TestEnv.Call(main, "backupListSearch", box, EventArgs.Empty);
+                Assert.Equal(new[] { "paused", "missing" }, VisibleNames(main));
+
+                box.Text = "グループ検索...";
+                TestEnv.Call(main, "TaskInfo_Clicked", TestEnv.Get(main, "taskInfoPause"), EventArgs.Empty);
+                Assert.Equal(new[] { "paused" }, VisibleNames(main));
+
+                // 全タスク: every task again; the add button stays hidden at the trial's limit of 3
+                TestEnv.Call(main, "TaskInfo_Clicked", TestEnv.Get(main, "taskInfoAll"), EventArgs.Empty);
+                Assert.Equal(new[] { "paused", "missing", "watching" }, VisibleNames(main));
+            }
+            finally
+            {
+                TestEnv.CloseMain(main);
+            }
+        }
+
+        [Fact]
+        public void StatusBarCountsTheTasksOfEachState()
+        {
+            FormMain main = OpenWithThreeTasks();
+            try
+            {
+                ToolStripMenuItem error = (ToolStripMenuItem)TestEnv.Get(main, "taskInfoError");
+                Assert.True(TestEnv.WaitFor(() => error.Text == "エラー：1件"), error.Text);
+                Assert.Equal("監視中：1件", ((ToolStripMenuItem)TestEnv.Get(main, "taskInfoNormal")).Text);
+                Assert.Equal("停止中：1件", ((ToolStripMenuItem)TestEnv.Get(main, "taskInfoPause")).Text);
+                Assert.Equal("全タスク：3件", ((ToolStripMenuItem)TestEnv.Get(main, "taskInfoAll")).Text);
+                Assert.StartsWith("監視先フォルダ", TaskManager.Configs[1].Message);
+            }
+            finally
+            {
+                TestEnv.CloseMain(main);
+            }
+        }
+    }
+}
