@@ -94,6 +94,10 @@ namespace every_back
 
             this.Size = UserSettingsManager.GetWindowSize(this);
             this.btnTopMost.Checked = UserSettingsManager.IsTopMost;
+            if (UserSettingsManager.IsTopMost)
+            {
+                btnTopMost_Click(this.btnTopMost, EventArgs.Empty); //保存された最前面表示を戻す
+            }
             if (this.WindowState == FormWindowState.Minimized)
             {
                 //起動時最小が起動する場合面倒なので
@@ -764,6 +768,7 @@ namespace every_back
                 button.ToolTipText = "ウィンドウを最前面に表示する";
                 this.TopMost = false;
             }
+            button.Checked = this.TopMost; //終了時に保存する状態
         }
 
         ////////////////////////

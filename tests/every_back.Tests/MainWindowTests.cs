@@ -104,5 +104,29 @@ namespace every_back.Tests
                 TestEnv.CloseMain(main);
             }
         }
+
+        [Fact]
+        public void TopMostChoiceIsSavedOnExitAndRestoredAtStart()
+        {
+            TestEnv.Reset();
+            UserSettingsManager.IsTopMost = false;
+            UserSettingsManager.Write();
+            FormMain main = TestEnv.OpenMain();
+            TestEnv.Call(main, "btnTopMost_Click", TestEnv.Get(main, "btnTopMost"), EventArgs.Empty);
+            Assert.True(main.TopMost);
+            TestEnv.CloseMain(main);
+            Assert.True(UserSettingsManager.IsTopMost);
+
+            main = TestEnv.OpenMain();
+            try
+            {
+                Assert.True(main.TopMost);
+            }
+            finally
+            {
+                UserSettingsManager.IsTopMost = false;
+                TestEnv.CloseMain(main);
+            }
+        }
     }
 }
