@@ -105,18 +105,18 @@ namespace every_back
         /// </summary>
         private static string PollingName(PollingTypes type)
         {
+            TaskConfig check = new TaskConfig();
+            check.Polling = type;
             int minutes = (int)type;
-            if (type == PollingTypes.Nothing)
-                return "停止";
-            if (type < PollingTypes.TimerIntervalTypeOf60Minites)
-                return String.Format("{0}分毎", minutes);
-            if (type < PollingTypes.TimerIntervalTypeOf1Days)
-                return String.Format("{0}時間毎", minutes / 60);
-            if (type < PollingTypes.TimerIntervalTypeOf1Weeks)
+            if (check.IsOrderByMinute)
+                return minutes < 60 ? String.Format("{0}分毎", minutes) : String.Format("{0}時間毎", minutes / 60);
+            if (check.IsOrderByDays)
                 return String.Format("{0}日毎", minutes / 1440);
-            if (type < PollingTypes.TimerIntervalTypeOf1Monthly)
+            if (check.IsOrderByWeeks)
                 return String.Format("毎週{0}曜日", "日月火水木金土"[minutes - 10080]);
-            return String.Format("{0}ヶ月毎", minutes / 44640);
+            if (check.IsOrderByMonthly)
+                return String.Format("{0}ヶ月毎", minutes / 44640);
+            return "停止";
         }
 
         /// <summary>

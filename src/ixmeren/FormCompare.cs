@@ -152,7 +152,7 @@ namespace every_back.ixmeren
 				if (src.Path.Replace(src.Root, "") != trg.Path.Replace(trg.Root, ""))	//リンク部分は除く必要がある
 					return true;
 				//比較2 更新日時
-				if (System.IO.File.GetLastWriteTime(src.Path).Ticks / 10 != System.IO.File.GetLastWriteTime(trg.Path).Ticks / 10)	//複写先の日時はマイクロ秒単位(Mono)
+				if (!utils.DataCasts.IsSameTime(System.IO.File.GetLastWriteTime(src.Path), System.IO.File.GetLastWriteTime(trg.Path)))
 					return true;
 			}
 			else if (System.IO.Directory.Exists(src.Path) && System.IO.Directory.Exists(trg.Path))

@@ -171,6 +171,16 @@ namespace every_back.ixmeren.setting {
 
 
 		/// <summary>
+		/// 設定ファイルのフォルダ（タスク設定一覧も置く）
+		/// </summary>
+		internal static string ConfigPath {
+			get {
+				return _configPath;
+			}
+		}
+
+
+		/// <summary>
 		/// コンストラクタ
 		/// </summary>
 		static UserSettingsManager() {

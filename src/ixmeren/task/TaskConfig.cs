@@ -668,7 +668,7 @@ namespace every_back.ixmeren.task {
 
 							tmps2.RemoveAt(ct);
 
-							if (mdate.Ticks / 10 != bdate.Ticks / 10) return true;	// 複写先の日時はマイクロ秒単位(Mono)
+							if (!DataCasts.IsSameTime(mdate, bdate)) return true;
 
 						}
 
@@ -702,7 +702,7 @@ namespace every_back.ixmeren.task {
 
 							bmf.RemoveAt(ct);
 
-							if (mfd.Ticks / 10 != bfd.Ticks / 10) return true;	// 複写先の日時はマイクロ秒単位(Mono)
+							if (!DataCasts.IsSameTime(mfd, bfd)) return true;
 
 						}
 					

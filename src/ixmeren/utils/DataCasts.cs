@@ -24,6 +24,12 @@ namespace every_back.ixmeren.utils {
             return DateTime.TryParse(s, out ret) ? ret : DateTime.MinValue;
         }
         /// <summary>
+        /// 日時が同じかを返します（Monoでは複写先の日時がマイクロ秒単位になるため、マイクロ秒単位で比べます）
+        /// </summary>
+        public static bool IsSameTime(DateTime a, DateTime b) {
+            return a.Ticks / 10 == b.Ticks / 10;
+        }
+        /// <summary>
         /// 任意に決められた文字列からbool型に変換するよ
         /// </summary>
         /// <param name="s">"1"の時はtrue 他はfalse</param>

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Windows.Forms;
 using System.Xml;
+using every_back.ixmeren.setting;
 using every_back.ixmeren.task;
 using every_back.ixmeren.utils;
 
@@ -18,8 +18,7 @@ namespace every_back.ixmeren.xml {
         /// </summary>
         private static string FilePath {
             get {
-                return Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + Path.DirectorySeparatorChar
-                    + Application.ProductName + Path.DirectorySeparatorChar + _fileName;
+                return UserSettingsManager.ConfigPath + Path.DirectorySeparatorChar + _fileName;
             }
         }
 
