@@ -1,10 +1,12 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using every_back.ixmeren.controls.button;
 using every_back.ixmeren.mode;
 using every_back.ixmeren.setting;
 using every_back.ixmeren.task;
+using every_back.ixmeren.xml;
 using Xunit;
 
 namespace every_back.Tests
@@ -93,8 +95,9 @@ namespace every_back.Tests
             try
             {
                 ToolStripMenuItem error = (ToolStripMenuItem)TestEnv.Get(main, "taskInfoError");
-                Assert.True(TestEnv.WaitFor(() => error.Text == "エラー：1件"), error.Text);
-                Assert.Equal("監視中：1件", ((ToolStripMenuItem)TestEnv.Get(main, "taskInfoNormal")).Text);
+                ToolStripMenuItem normal = (ToolStripMenuItem)TestEnv.Get(main, "taskInfoNormal");
+                // both checks of the first timer run are over (each task is checked on its own thread)
+                Assert.True(TestEnv.WaitFor(() => error.Text == "エラー：1件" && normal.Text == "監視中：1件"), error.Text + " " + normal.Text);
                 Assert.Equal("停止中：1件", ((ToolStripMenuItem)TestEnv.Get(main, "taskInfoPause")).Text);
                 Assert.Equal("全タスク：3件", ((ToolStripMenuItem)TestEnv.Get(main, "taskInfoAll")).Text);
                 Assert.StartsWith("監視先フォルダ", TaskManager.Configs[1].Message);
@@ -126,6 +129,46 @@ namespace every_back.Tests
             {
                 UserSettingsManager.IsTopMost = false;
                 TestEnv.CloseMain(main);
+            }
+        }
+
+        [Fact]
+        public void TrayMenuHidesShowsAndEndsTheProgram()
+        {
+            TestEnv.Reset();
+            string folder = TestEnv.NewFolder();
+            TaskManager.Configs.Add(TestEnv.Task("docs", "A", folder, folder, PollingTypes.Nothing));
+            TaskManager.Write();
+            TaskManager.Configs.Clear();
+            UserSettingsManager.IsClosedTask = true; // closing the window keeps the program in the tray
+            UserSettingsManager.Write();
+            FormMain main = TestEnv.OpenMain();
+            Menu.MenuItemCollection items = ((NotifyIcon)TestEnv.Get(main, "notifyIcon")).ContextMenu.MenuItems;
+            Func<string, MenuItem> item = text => items.Cast<MenuItem>().Single(m => m.Text == text);
+            try
+            {
+                item("ウィンドウを閉じる").PerformClick();
+                Assert.False(main.Visible);
+                item("ウィンドウを起動").PerformClick();
+                Assert.True(main.Visible);
+
+                TaskManager.Configs[0].Name = "papers";
+                main.Size = new Size(500, 400);
+                item("プログラムの終了").PerformClick();
+                Assert.True(main.IsDisposed);
+                Assert.Null(TestEnv.Get(typeof(TaskManager), "_timer"));
+                Assert.Equal("papers", Assert.Single(XmlTask.Read()).Name);
+                UserSettingsManager.WindowSize = Size.Empty;
+                UserSettingsManager.Read();
+                Assert.Equal(new Size(500, 400), UserSettingsManager.WindowSize);
+            }
+            finally
+            {
+                UserSettingsManager.IsClosedTask = false;
+                UserSettingsManager.Write();
+                if (!main.IsDisposed)
+                    TestEnv.CloseMain(main);
+                TestEnv.Reset();
             }
         }
     }

@@ -146,5 +146,46 @@ namespace every_back.Tests
                 TestEnv.CloseMain(main);
             }
         }
+
+        [Fact]
+        public void CancelDuringBackUpNowLeavesNoGeneration()
+        {
+            TestEnv.Reset();
+            string monitor = TestEnv.NewFolder(), backup = TestEnv.NewFolder();
+            // 64 MB that does not compress: the copy is still running when 中断 is pressed
+            byte[] data = new byte[1 << 20];
+            Random random = new Random();
+            for (int i = 0; i < 64; i++)
+            {
+                random.NextBytes(data);
+                File.WriteAllBytes(Path.Combine(monitor, i + ".bin"), data);
+            }
+            TaskConfig c = TestEnv.Task("docs", "", monitor, backup, PollingTypes.Nothing);
+            c.IsCompressionSaving = true;
+            TaskManager.Configs.Add(c);
+            TaskManager.Write();
+            FormMain main = TestEnv.OpenMain();
+            try
+            {
+                using (FormTask dialog = Open(main, Button(main, c.Id)))
+                {
+                    TaskConfig conf = TaskManager.Configs[0];
+                    TestEnv.Call(dialog, "btnBackup_Click", null, EventArgs.Empty);
+                    Assert.True(TestEnv.WaitFor(() => conf.TaskMode == TaskModes.Backup));
+                    TestEnv.Call(dialog, "btnCancel_Click", null, EventArgs.Empty);
+                    Assert.True(TestEnv.WaitFor(() => conf.TaskMode != TaskModes.Backup));
+
+                    Assert.Empty(Directory.GetFileSystemEntries(backup));
+                    TestEnv.WaitFor(() => false, 500);
+                    Assert.Empty(((ListView)TestEnv.Get(dialog, "listHistory")).Items);
+                    Assert.Equal("", conf.LastModifyName);
+                }
+            }
+            finally
+            {
+                TestEnv.CloseMain(main);
+                Directory.Delete(monitor, true);
+            }
+        }
     }
 }

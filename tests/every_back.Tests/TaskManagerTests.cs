@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Threading;
 using every_back.ixmeren.history;
 using every_back.ixmeren.mode;
@@ -28,6 +30,25 @@ namespace every_back.Tests
             Thread.Sleep(1100);
             c.ForceBackupEnabled = force;
             TaskManager.DoBackup(c);
+        }
+
+        /// <summary>Generations laid by hand, oldest first: a folder gen0, gen1... with one file of the given size, and their rows in the task's history log.</summary>
+        private static void Generations(TaskConfig c, int size, params DateTime[] dates)
+        {
+            HistoryManager log = new HistoryManager(c.BackupPath, c.Id);
+            log.List = new List<History>();
+            for (int i = 0; i < dates.Length; i++)
+            {
+                Directory.CreateDirectory(Path.Combine(c.BackupPath, "gen" + i));
+                File.WriteAllBytes(Path.Combine(c.BackupPath, "gen" + i, "a.bin"), new byte[size]);
+                log.List.Add(new History(dates[i], "", "gen" + i));
+            }
+            log.Write();
+        }
+
+        private static string[] Remaining(TaskConfig c)
+        {
+            return Directory.GetDirectories(c.BackupPath).Select(Path.GetFileName).OrderBy(n => n).ToArray();
         }
 
         [Fact]
@@ -127,6 +148,54 @@ namespace every_back.Tests
             log.Read();
             Assert.Equal(2, log.List.Count);
             Assert.Equal(c.LastModifyName, log.List[1].Name);
+        }
+
+        [Fact]
+        public void SizeLimitRemovesTheOldestGenerationsAndKeepsOne()
+        {
+            string monitor, backup;
+            TaskConfig c = NewTask(out monitor, out backup);
+            c.Polling = PollingTypes.Nothing; // the run only prunes
+            File.WriteAllBytes(Path.Combine(monitor, "a.txt"), new byte[10000]);
+            DateTime now = DateTime.Now;
+            Generations(c, 10000, now.AddHours(-3), now.AddHours(-2), now.AddHours(-1));
+
+            // 30 KB = 30720 bytes: the monitored 10000 and three generations are over it, two are not
+            c.BackupSizeLimiter = 30;
+            TestEnv.Call(typeof(TaskManager), "TaskThreading", c);
+            Assert.Equal(new[] { "gen1", "gen2" }, Remaining(c));
+
+            // 1 KB: the newest alone is over it too, and stays
+            c.BackupSizeLimiter = 1;
+            TestEnv.Call(typeof(TaskManager), "TaskThreading", c);
+            Assert.Equal(new[] { "gen2" }, Remaining(c));
+            HistoryManager log = new HistoryManager(backup, c.Id);
+            log.Read();
+            Assert.Equal("gen2", Assert.Single(log.List).Name);
+        }
+
+        [Fact]
+        public void StorageTermRemovesOlderGenerationsOnceADay()
+        {
+            string monitor, backup;
+            TaskConfig c = NewTask(out monitor, out backup);
+            c.Polling = PollingTypes.Nothing; // the run only prunes
+            c.StorageTerm = StorageTerms.Week;
+            DateTime now = DateTime.Now;
+            Generations(c, 1, now.AddDays(-8), now.AddDays(-6));
+
+            // last checked less than a day ago: nothing yet
+            c.StrorageTermCheckDate = now.AddHours(-23);
+            TestEnv.Call(typeof(TaskManager), "TaskThreading", c);
+            Assert.Equal(new[] { "gen0", "gen1" }, Remaining(c));
+
+            c.StrorageTermCheckDate = now.AddDays(-1);
+            TestEnv.Call(typeof(TaskManager), "TaskThreading", c);
+            Assert.Equal(new[] { "gen1" }, Remaining(c));
+            Assert.True(now <= c.StrorageTermCheckDate);
+            HistoryManager log = new HistoryManager(backup, c.Id);
+            log.Read();
+            Assert.Equal("gen1", Assert.Single(log.List).Name);
         }
 
         [Fact]
