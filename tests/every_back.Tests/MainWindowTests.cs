@@ -168,7 +168,8 @@ namespace every_back.Tests
                 UserSettingsManager.Write();
                 if (!main.IsDisposed)
                     TestEnv.CloseMain(main);
-                TestEnv.Reset();
+                else
+                    TestEnv.Reset();
             }
         }
     }

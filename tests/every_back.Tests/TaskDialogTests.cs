@@ -28,6 +28,16 @@ namespace every_back.Tests
             return dialog;
         }
 
+        /// <summary>A compressed task that backs up only on demand, in the saved task list, and the main window started with it.</summary>
+        private static FormMain OpenWithCompressedTask(string monitor, string backup)
+        {
+            TaskConfig c = TestEnv.Task("docs", "", monitor, backup, PollingTypes.Nothing);
+            c.IsCompressionSaving = true;
+            TaskManager.Configs.Add(c);
+            TaskManager.Write();
+            return TestEnv.OpenMain();
+        }
+
         private static void Fill(FormTask dialog, string name, string group, string monitor, string backup)
         {
             ((TextBox)TestEnv.Get(dialog, "textName")).Text = name;
@@ -118,14 +128,10 @@ namespace every_back.Tests
             Directory.CreateDirectory(Path.Combine(monitor, "sub"));
             File.WriteAllText(Path.Combine(monitor, "a.txt"), "hello");
             File.WriteAllText(Path.Combine(monitor, "sub", "b.txt"), "world");
-            TaskConfig c = TestEnv.Task("docs", "", monitor, backup, PollingTypes.Nothing);
-            c.IsCompressionSaving = true;
-            TaskManager.Configs.Add(c);
-            TaskManager.Write();
-            FormMain main = TestEnv.OpenMain();
+            FormMain main = OpenWithCompressedTask(monitor, backup);
             try
             {
-                using (FormTask dialog = Open(main, Button(main, c.Id)))
+                using (FormTask dialog = Open(main, Button(main, TaskManager.Configs[0].Id)))
                 {
                     ListView history = (ListView)TestEnv.Get(dialog, "listHistory");
                     TestEnv.Call(dialog, "btnBackup_Click", null, EventArgs.Empty);
@@ -160,14 +166,10 @@ namespace every_back.Tests
                 random.NextBytes(data);
                 File.WriteAllBytes(Path.Combine(monitor, i + ".bin"), data);
             }
-            TaskConfig c = TestEnv.Task("docs", "", monitor, backup, PollingTypes.Nothing);
-            c.IsCompressionSaving = true;
-            TaskManager.Configs.Add(c);
-            TaskManager.Write();
-            FormMain main = TestEnv.OpenMain();
+            FormMain main = OpenWithCompressedTask(monitor, backup);
             try
             {
-                using (FormTask dialog = Open(main, Button(main, c.Id)))
+                using (FormTask dialog = Open(main, Button(main, TaskManager.Configs[0].Id)))
                 {
                     TaskConfig conf = TaskManager.Configs[0];
                     TestEnv.Call(dialog, "btnBackup_Click", null, EventArgs.Empty);
