@@ -442,7 +442,14 @@ namespace every_back
                 }
                 if (this.IsHandleCreated && !this.IsDisposed)
                 {
-                    this.BeginInvoke(new MethodInvoker(this.RefreshHistory));
+                    try
+                    {
+                        this.BeginInvoke(new MethodInvoker(this.RefreshHistory));
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        // 確認の直後に閉じられた画面は更新しない
+                    }
                 }
             });
             t.IsBackground = true;

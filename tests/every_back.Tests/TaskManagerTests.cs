@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -7,6 +8,7 @@ using System.Threading;
 using every_back.ixmeren.history;
 using every_back.ixmeren.mode;
 using every_back.ixmeren.task;
+using every_back.ixmeren.utils;
 using Xunit;
 
 namespace every_back.Tests
@@ -49,6 +51,14 @@ namespace every_back.Tests
         private static string[] Remaining(TaskConfig c)
         {
             return Directory.GetDirectories(c.BackupPath).Select(Path.GetFileName).OrderBy(n => n).ToArray();
+        }
+
+        /// <summary>A run of the task's thread that must end within 10 s.</summary>
+        private static bool RunEnds(TaskConfig c)
+        {
+            Thread t = new Thread(() => TestEnv.Call(typeof(TaskManager), "TaskThreading", c)) { IsBackground = true };
+            t.Start();
+            return t.Join(10000);
         }
 
         [Fact]
@@ -122,6 +132,10 @@ namespace every_back.Tests
             File.SetLastWriteTime(Path.Combine(monitor, "sub", "b.txt"), DateTime.Now.AddMinutes(1));
             Backup(c, false);
             Assert.Equal(2, Directory.GetDirectories(backup).Length);
+
+            // a folder that cannot be compared is not taken as unchanged
+            Directory.Delete(monitor, true);
+            Assert.Throws<Exception>(() => Backup(c, false));
         }
 
         [Fact]
@@ -196,6 +210,67 @@ namespace every_back.Tests
             HistoryManager log = new HistoryManager(backup, c.Id);
             log.Read();
             Assert.Equal("gen1", Assert.Single(log.List).Name);
+        }
+
+        [Fact]
+        public void PruningEndsAtAGenerationThatCannotBeDeleted()
+        {
+            string monitor, backup;
+            TaskConfig c = NewTask(out monitor, out backup);
+            c.Polling = PollingTypes.Nothing; // the run only prunes
+            DateTime now = DateTime.Now;
+            Generations(c, 10000, now.AddDays(-8), now.AddHours(-1));
+            string locked = Path.Combine(backup, "gen0", "a.bin");
+            Process.Start("chattr", "+i " + locked).WaitForExit(); // not even root may delete it
+            try
+            {
+                c.BackupGenerationLimit = 1;
+                Assert.True(RunEnds(c), "世代数上限");
+                c.BackupGenerationLimit = 0;
+                c.BackupSizeLimiter = 1;
+                Assert.True(RunEnds(c), "容量制限");
+                c.BackupSizeLimiter = 0;
+                c.StorageTerm = StorageTerms.Week;
+                c.StrorageTermCheckDate = now.AddDays(-1);
+                Assert.True(RunEnds(c), "保持期間");
+                Assert.Equal(new[] { "gen0", "gen1" }, Remaining(c));
+            }
+            finally
+            {
+                Process.Start("chattr", "-i " + locked).WaitForExit();
+            }
+        }
+
+        [Fact]
+        public void CancelledCopyCompressionAndRestoreLeaveNoFile()
+        {
+            string folder = TestEnv.NewFolder();
+            string source = Path.Combine(folder, "a.bin");
+            File.WriteAllBytes(source, new byte[3 << 20]);
+            TaskConfig c = new TaskConfig();
+            TestEnv.Call(typeof(FileProcessManager), "Compress", source, Path.Combine(folder, "whole.bin"), c);
+
+            c.IsCancel = true; // 中断 while the first megabyte is written
+            TestEnv.Call(typeof(FileProcessManager), "CopyStream", source, Path.Combine(folder, "copy.bin"), c);
+            TestEnv.Call(typeof(FileProcessManager), "Compress", source, Path.Combine(folder, "part.bin"), c);
+            TestEnv.Call(typeof(FileProcessManager), "Decompress", Path.Combine(folder, "whole.bin.tcgz"), Path.Combine(folder, "restored.bin.tcgz"), c);
+
+            Assert.Equal(new[] { "a.bin", "whole.bin.tcgz" }, Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(n => n).ToArray());
+        }
+
+        [Fact]
+        public void SingleFileIsStoredAndRestoredInsideTheFolder()
+        {
+            string folder = TestEnv.NewFolder();
+            string source = Path.Combine(folder, "a.txt");
+            File.WriteAllText(source, "hello");
+            TaskConfig c = new TaskConfig();
+            c.IsCompressionSaving = true;
+
+            FileProcessManager.CopyStore(source, Path.Combine(folder, "store"), ref c);
+            FileProcessManager.CopyRestore(Path.Combine(folder, "store", "a.txt.tcgz"), Path.Combine(folder, "restore"), ref c);
+
+            Assert.Equal("hello", File.ReadAllText(Path.Combine(folder, "restore", "a.txt")));
         }
 
         [Fact]

@@ -708,7 +708,9 @@ namespace every_back.ixmeren.task {
 					
 					}
 
-				} catch {}
+				} catch {
+					return true; // 比較できない時は更新ありとしてバックアップする
+				}
 
 				return false;
 

@@ -459,6 +459,7 @@ namespace every_back.ixmeren.task
                 catch (Exception ex)
                 {
                     h.Memo = ex.Message;
+                    break; // 削除できない世代は残し、次回の実行で再試行する
                 }
             }
         }
@@ -499,6 +500,7 @@ namespace every_back.ixmeren.task
                 catch (Exception ex)
                 {
                     h.Memo = ex.Message;
+                    break; // 削除できない世代は残し、次回の実行で再試行する
                 }
             }
         }
@@ -552,6 +554,7 @@ namespace every_back.ixmeren.task
                 catch (Exception ex)
                 {
                     h.Memo = ex.Message;
+                    break; // 削除できない世代は残し、次回の実行で再試行する
                 }
             }
         }

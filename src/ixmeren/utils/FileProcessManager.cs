@@ -77,10 +77,10 @@ namespace every_back.ixmeren.utils {
                 }
                 else {
                     if (Regex.IsMatch(src, @"\.tcgz$", RegexOptions.Singleline)) {
-                        Decompress(src, dest + Path.GetFileName(src), ref conf);
+                        Decompress(src, Path.Combine(dest, Path.GetFileName(src)), ref conf);
                     }
                     else {
-                        CopyStream(src, dest + Path.GetFileName(src), ref conf);
+                        CopyStream(src, Path.Combine(dest, Path.GetFileName(src)), ref conf);
                     }
                 }
             }
@@ -122,7 +122,10 @@ namespace every_back.ixmeren.utils {
                     }
 
                     // カレントディレクトリなたはこれにて終了
-                    if (conf.IsCurrentDirectory) return;
+                    if (conf.IsCurrentDirectory) {
+                        SetDirectoryAttributes(src, dest);
+                        return;
+                    }
 
                     foreach (string sd in Directory.GetDirectories(src)) {
                         if (conf.IsCancel) break;
@@ -132,10 +135,10 @@ namespace every_back.ixmeren.utils {
                 }
                 else {
                     if (conf.IsCompressionSaving) {
-                        Compress(src, dest + Path.GetFileName(src), ref conf);
+                        Compress(src, Path.Combine(dest, Path.GetFileName(src)), ref conf);
                     }
                     else {
-                        CopyStream(src, dest + Path.GetFileName(src), ref conf);
+                        CopyStream(src, Path.Combine(dest, Path.GetFileName(src)), ref conf);
                     }
                 }
             }
@@ -168,12 +171,14 @@ namespace every_back.ixmeren.utils {
                 fsTarget.Close();
                 fsSource.Close();
 
-                SetFileAttributes(src, trg);
+                // 中断した複写は途中までのファイルを残さない
+                if (conf.IsCancel) File.Delete(trg);
+                else SetFileAttributes(src, trg);
             }
             catch (IOException) {
                 // メモ帳などが開いていると複写できないので別の方法にて
                 try {
-                    File.Copy(src, trg);
+                    File.Copy(src, trg, true);
                     SetFileAttributes(src, trg);
                 }
                 catch (Exception ex) {
@@ -216,7 +221,9 @@ namespace every_back.ixmeren.utils {
                 fsTarget.Close();
                 fsSource.Close();
 
-                SetFileAttributes(source, target);
+                // 中断した圧縮・解凍は途中までのファイルを残さない
+                if (conf.IsCancel) File.Delete(target);
+                else SetFileAttributes(source, target);
             }
             catch (IOException) {
                 throw new Exception(source + "の圧縮コマンドが拒否されました。\r\nファイルへのアクセス権が付与されていない、\r\nまたはファイルが使用中の可能性があります。");
@@ -258,7 +265,9 @@ namespace every_back.ixmeren.utils {
                 fsTarget.Close();
                 fsSource.Close();
 
-                SetFileAttributes(source, target);
+                // 中断した圧縮・解凍は途中までのファイルを残さない
+                if (conf.IsCancel) File.Delete(target);
+                else SetFileAttributes(source, target);
             }
             catch (IOException) {
                 throw new Exception(source + "の解凍コマンドが拒否されました。\r\nファイルへのアクセス権が付与されていない、\r\nまたはファイルが使用中の可能性があります。");
@@ -321,7 +330,7 @@ namespace every_back.ixmeren.utils {
         public static void DisReadonlyForced(DirectoryInfo di) {
             foreach (FileInfo f in di.GetFiles()) {
                 if ((f.Attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly) {
-                    f.Attributes = FileAttributes.Normal;
+                    f.Attributes &= ~FileAttributes.ReadOnly;
                 }
             }
 
@@ -330,7 +339,7 @@ namespace every_back.ixmeren.utils {
             }
 
             if ((di.Attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly) {
-                di.Attributes = FileAttributes.Directory;
+                di.Attributes &= ~FileAttributes.ReadOnly;
             }
         }
 
@@ -376,7 +385,7 @@ namespace every_back.ixmeren.utils {
 
                 parent = Directory.GetParent(parent).FullName;
             }
-            return false;
+            return parent == src;
         }
     }
 }
