@@ -78,12 +78,19 @@ namespace every_back
 
                 if (!this.IsDisposed)
                 {
-                    this.BeginInvoke(new MethodInvoker(() =>
+                    try
                     {
-                        this.labelUpdate.Text = message;
-                        this.linkProducts.Text = link;
-                        this.linkProducts.Visible = link != "";
-                    }));
+                        this.BeginInvoke(new MethodInvoker(() =>
+                        {
+                            this.labelUpdate.Text = message;
+                            this.linkProducts.Text = link;
+                            this.linkProducts.Visible = link != "";
+                        }));
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        // 確認の直後に閉じられた画面には表示しない
+                    }
                 }
             });
             t.IsBackground = true;

@@ -135,23 +135,21 @@ namespace every_back
                         return;
                     }
                 }
-                else
+
+                // 位置情報保存
+                if (UserSettingsManager.PlaceType == WindowPlaceTypes.LastPosition)
                 {
-                    // 位置情報保存
-                    if (UserSettingsManager.PlaceType == WindowPlaceTypes.LastPosition)
-                    {
-                        UserSettingsManager.WindowLocation = this.Location;
-                    }
-                    UserSettingsManager.WindowSize = this.Size;
-                    UserSettingsManager.IsTopMost = btnTopMost.Checked;
-
-                    //終了処理
-                    TaskManager.Stop();
-                    StopReport();
-
-                    TaskManager.Write();
-                    UserSettingsManager.Write();
+                    UserSettingsManager.WindowLocation = this.Location;
                 }
+                UserSettingsManager.WindowSize = this.Size;
+                UserSettingsManager.IsTopMost = btnTopMost.Checked;
+
+                //終了処理（強制終了の確認後も同じ）
+                TaskManager.Stop();
+                StopReport();
+
+                TaskManager.Write();
+                UserSettingsManager.Write();
             }
         }
 
@@ -184,6 +182,13 @@ namespace every_back
 
         private void ExternalEvent(Object sender)
         {
+            // ボタンの一覧はUIスレッドで参照する
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new ExternalEventHandler(this.ExternalEvent), sender);
+                return;
+            }
+
             if (sender is TaskConfig)
             {
                 var btnConfig = (TaskConfig)sender;
@@ -249,6 +254,13 @@ namespace every_back
 
         private void callbackProcessReport(object status)
         {
+            // ボタンの一覧と表示中の設定画面はUIスレッドで参照する
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new TimerCallback(this.callbackProcessReport), status);
+                return;
+            }
+
             //-----
             //ステータスバーの更新
             //-----
@@ -418,6 +430,7 @@ namespace every_back
                         ((TaskButton)btn).Name = conf.Name;
                         ((TaskButton)btn).TagGroup = conf.TagGroup;
                         ((TaskButton)btn).TaskMode = conf.TaskMode;
+                        this.AddTagAutoComplete(conf.TagGroup); //タグの登録
                         break;
                     }
                 }
@@ -455,6 +468,7 @@ namespace every_back
             formTask.SetLocation(FormMain.Location_Request(formTask.Size, formTask.Location));
             formTask.TopMost = this.TopMost;
             formTask.ShowDialog();
+            formTask.Dispose();
             formTask = null;
         }
 
@@ -656,7 +670,8 @@ namespace every_back
 
         private void RemoveTagAutoComplete(String word)
         {
-            if (this.tagCompleteCollection.Contains(word))
+            //他のタスクが使っているタグは残す
+            if (this.tagCompleteCollection.Contains(word) && !TaskManager.Configs.Exists(c => c.TagGroup == word))
             {
                 this.tagCompleteCollection.Remove(word);
             }
@@ -833,6 +848,7 @@ namespace every_back
             {
                 _addBtn.Visible = TaskManager.Configs.Count < UserSettingsManager.TaskEntryUserLimiter;
             }
+            this.formSetting.Dispose();
             this.formSetting = null;
         }
 

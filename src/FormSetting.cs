@@ -208,8 +208,6 @@ namespace every_back
                 // 各種動作設定
                 {
                     // スタートアップへの登録
-                    UserSettingsManager.IsStartup = this.checkBoxStartup.Checked;
-
                     if (this.checkBoxStartup.Checked) // 登録する場合
                     {
                         // 自動実行時の画面表示
@@ -242,6 +240,7 @@ namespace every_back
                             throw new System.Exception("スタートアップからの解除に失敗しました。");
                         }
                     }
+                    UserSettingsManager.IsStartup = this.checkBoxStartup.Checked; // 登録・解除に成功した時のみ
 
                     // 閉じるボタン押下時の動作                    
                     UserSettingsManager.IsClosedTask = this.radioStayTask.Checked;
@@ -276,6 +275,7 @@ namespace every_back
             }
             catch (Exception ex)
             {
+                this.Cursor = Cursors.Default;
                 MessageBox.Show(ex.Message, "エラー", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }

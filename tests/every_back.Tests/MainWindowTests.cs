@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using every_back.ixmeren.controls.button;
 using every_back.ixmeren.mode;
@@ -109,6 +110,33 @@ namespace every_back.Tests
         }
 
         [Fact]
+        public void StatusBarCountsEveryTaskWhileTheWindowRemovesOne()
+        {
+            FormMain main = OpenWithThreeTasks();
+            try
+            {
+                TestEnv.Call(main, "StopReport");
+                TaskManager.Stop();
+                TaskButton[] buttons = Buttons(main); // +, paused, missing, watching
+                buttons[2].TaskMode = TaskModes.Backup;
+                buttons[3].TaskMode = TaskModes.Error;
+
+                // the report runs on the timer's thread; the window removes a task before it pumps again
+                Thread report = new Thread(() => TestEnv.Call(main, "callbackProcessReport", new object[] { null }));
+                report.Start();
+                Thread.Sleep(500);
+                main.TaskButtonSetting(TaskManager.Configs[0], TaskButtonSettingTypes.Remove);
+                Assert.True(TestEnv.WaitFor(() => !report.IsAlive));
+
+                Assert.Equal("エラー：1件", ((ToolStripMenuItem)TestEnv.Get(main, "taskInfoError")).Text);
+            }
+            finally
+            {
+                TestEnv.CloseMain(main);
+            }
+        }
+
+        [Fact]
         public void TopMostChoiceIsSavedOnExitAndRestoredAtStart()
         {
             TestEnv.Reset();
@@ -170,6 +198,37 @@ namespace every_back.Tests
                     TestEnv.CloseMain(main);
                 else
                     TestEnv.Reset();
+            }
+        }
+
+        [Fact]
+        public void ExitWhileATaskIsBusySavesAndStopsOnceConfirmed()
+        {
+            TestEnv.Reset();
+            string folder = TestEnv.NewFolder();
+            TaskManager.Configs.Add(TestEnv.Task("docs", "A", folder, folder, PollingTypes.Nothing));
+            TaskManager.Write();
+            TaskManager.Configs.Clear();
+            FormMain main = TestEnv.OpenMain();
+            try
+            {
+                TaskManager.Configs[0].TaskMode = TaskModes.Backup;
+                TaskManager.Configs[0].Name = "papers";
+                main.Size = new Size(500, 400);
+                TestEnv.Answer(DialogResult.Yes); // 強制的に中断して、プログラムを終了しますか？
+                main.Close();
+
+                Assert.True(main.IsDisposed);
+                Assert.Null(TestEnv.Get(typeof(TaskManager), "_timer"));
+                Assert.Equal("papers", Assert.Single(XmlTask.Read()).Name);
+                UserSettingsManager.WindowSize = Size.Empty;
+                UserSettingsManager.Read();
+                Assert.Equal(new Size(500, 400), UserSettingsManager.WindowSize);
+            }
+            finally
+            {
+                TestEnv.Call(main, "StopReport"); // the report must not outlive a failed exit
+                TestEnv.Reset();
             }
         }
     }

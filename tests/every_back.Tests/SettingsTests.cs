@@ -47,6 +47,16 @@ namespace every_back.Tests
         }
 
         [Fact]
+        public void FirstStartKeepsTheWindowsOwnSize()
+        {
+            UserSettingsManager.WindowSize = Size.Empty; // no profile.bin yet
+            using (Form form = new Form())
+            {
+                Assert.Equal(form.Size, UserSettingsManager.GetWindowSize(form));
+            }
+        }
+
+        [Fact]
         public void TaskListSurvivesWriteAndRead()
         {
             TestEnv.Reset();

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -68,6 +69,22 @@ namespace every_back.Tests
                 Thread.Sleep(20);
             }
             return true;
+        }
+
+        /// <summary>Answers the next message box with the given button (from a timer of the UI thread, which the box's own loop runs).</summary>
+        internal static void Answer(DialogResult result)
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += (sender, e) =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+                if (box != null)
+                {
+                    timer.Dispose();
+                    box.DialogResult = result;
+                }
+            };
+            timer.Start();
         }
 
         /// <summary>

@@ -208,7 +208,8 @@ namespace every_back.ixmeren.setting {
 			int maxWidth = (ctrl.MaximumSize.Width != 0) ? ctrl.MaximumSize.Width : workingArea.Width;
 			int maxHeight = (ctrl.MaximumSize.Height != 0) ? ctrl.MaximumSize.Height : workingArea.Height;
 
-			if (WindowSize.Width >= ctrl.MinimumSize.Width &&
+			if (0 < WindowSize.Width && 0 < WindowSize.Height && // 未保存(初回起動)は元のサイズ
+				WindowSize.Width >= ctrl.MinimumSize.Width &&
 				WindowSize.Height >= ctrl.MinimumSize.Height &&
 				WindowSize.Width <= maxWidth &&
 				WindowSize.Height <= maxHeight) {
@@ -240,20 +241,20 @@ namespace every_back.ixmeren.setting {
 
 			} else if (PlaceType == WindowPlaceTypes.FixedLeftTop) {
 
-				res = new Point(0, 0);
+				res = new Point(workingArea.X, workingArea.Y);
 
 			} else if (PlaceType == WindowPlaceTypes.FixedLeftBottom) {
 
 				int h = workingArea.Height - ctrl.Size.Height;
 				if (h < 0) h = 0;
 
-				res = new Point(0, h);
+				res = new Point(workingArea.X, workingArea.Y + h);
 
 			} else if (PlaceType == WindowPlaceTypes.FixedRightTop) {
 
 				int w = workingArea.Width - ctrl.Size.Width;
 				if (w < 0) w = 0;
-				res = new Point(w, 0);
+				res = new Point(workingArea.X + w, workingArea.Y);
 
 			} else if (PlaceType == WindowPlaceTypes.FixedRightBottom) {
 
@@ -263,7 +264,7 @@ namespace every_back.ixmeren.setting {
 				if (h < 0) h = 0;
 				if (w < 0) w = 0;
 
-				res = new Point(w, h);
+				res = new Point(workingArea.X + w, workingArea.Y + h);
 
 			} else if (PlaceType == WindowPlaceTypes.FixedCenter) {
 
@@ -273,7 +274,7 @@ namespace every_back.ixmeren.setting {
 				if (h < 0) h = 0;
 				if (w < 0) w = 0;
 
-				res = new Point(w, h);
+				res = new Point(workingArea.X + w, workingArea.Y + h);
 
 			}
 
