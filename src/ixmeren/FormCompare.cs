@@ -699,8 +699,8 @@ namespace every_back.ixmeren
 				diff.FileViewer focusedView = (this._fv1.Focused) ? this._fv1 : this._fv2;
 
 				Int32 start = -1;
-				if (0 < focusedView.SelectedIndexEnd)
-					start = focusedView.SelectedIndexEnd;
+				if (0 < focusedView.SelectedIndex1st)
+					start = focusedView.SelectedIndex1st;
 				else
 				{
 					Int32 s1 = this._fv1.SelectedIndex1st;

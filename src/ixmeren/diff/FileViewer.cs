@@ -310,7 +310,14 @@ namespace every_back.ixmeren.diff
             {
                 if (fobj.Difference != DifferenceTypes.Remove)
                 {
-                    SmallImageList.Images.Add(ShFileInfo.GetIcon(fobj.FullPath));
+                    try
+                    {
+                        SmallImageList.Images.Add(ShFileInfo.GetIcon(fobj.FullPath));
+                    }
+                    catch
+                    {
+                        SmallImageList.Images.Add(Resources.folder_empty); // アイコンが取れなくても色分けは続ける
+                    }
                 }
                 else
                 {
@@ -513,7 +520,7 @@ namespace every_back.ixmeren.diff
 
             if (m.Msg == WM_VSCROLL)
             {
-                int wParam = (int)(m.WParam.ToInt32() & 0xFFFF);
+                int wParam = (int)(m.WParam.ToInt64() & 0xFFFF);
                 switch (wParam)
                 {
                     case SB_LINEUP:
@@ -536,7 +543,7 @@ namespace every_back.ixmeren.diff
             }
             else if (m.Msg == WM_MOUSEWHEEL)
             {
-                SendMessage(Handle, WM_VSCROLL, (m.WParam.ToInt32() > 0 ? SB_LINEUP : SB_LINEDOWN), IntPtr.Zero);
+                SendMessage(Handle, WM_VSCROLL, ((int)m.WParam.ToInt64() > 0 ? SB_LINEUP : SB_LINEDOWN), IntPtr.Zero); // 回転量は下位32ビットの上位ワード（64ビットでも桁あふれしない）
             }
         }
 

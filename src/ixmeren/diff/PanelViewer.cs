@@ -74,7 +74,7 @@ namespace every_back.ixmeren.diff {
 
 			_view.ControlRight = true;
 			if (_view.Sync != null)
-				_view.ControlRight = true;
+				_view.Sync.ControlRight = true;
 
 		}
 
