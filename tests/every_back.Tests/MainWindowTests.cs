@@ -41,6 +41,20 @@ namespace every_back.Tests
             return TestEnv.OpenMain();
         }
 
+        /// <summary>Renames the first task and resizes the window, ends the program by the given step, and checks that it stopped and saved both.</summary>
+        private static void ExitSaves(FormMain main, Action exit)
+        {
+            TaskManager.Configs[0].Name = "papers";
+            main.Size = new Size(500, 400);
+            exit();
+            Assert.True(main.IsDisposed);
+            Assert.Null(TestEnv.Get(typeof(TaskManager), "_timer"));
+            Assert.Equal("papers", Assert.Single(XmlTask.Read()).Name);
+            UserSettingsManager.WindowSize = Size.Empty;
+            UserSettingsManager.Read();
+            Assert.Equal(new Size(500, 400), UserSettingsManager.WindowSize);
+        }
+
         [Fact]
         public void StartsWithAButtonForEachTaskInTheTaskList()
         {
@@ -180,15 +194,7 @@ namespace every_back.Tests
                 item("ウィンドウを起動").PerformClick();
                 Assert.True(main.Visible);
 
-                TaskManager.Configs[0].Name = "papers";
-                main.Size = new Size(500, 400);
-                item("プログラムの終了").PerformClick();
-                Assert.True(main.IsDisposed);
-                Assert.Null(TestEnv.Get(typeof(TaskManager), "_timer"));
-                Assert.Equal("papers", Assert.Single(XmlTask.Read()).Name);
-                UserSettingsManager.WindowSize = Size.Empty;
-                UserSettingsManager.Read();
-                Assert.Equal(new Size(500, 400), UserSettingsManager.WindowSize);
+                ExitSaves(main, () => item("プログラムの終了").PerformClick());
             }
             finally
             {
@@ -213,17 +219,8 @@ namespace every_back.Tests
             try
             {
                 TaskManager.Configs[0].TaskMode = TaskModes.Backup;
-                TaskManager.Configs[0].Name = "papers";
-                main.Size = new Size(500, 400);
                 TestEnv.Answer(DialogResult.Yes); // 強制的に中断して、プログラムを終了しますか？
-                main.Close();
-
-                Assert.True(main.IsDisposed);
-                Assert.Null(TestEnv.Get(typeof(TaskManager), "_timer"));
-                Assert.Equal("papers", Assert.Single(XmlTask.Read()).Name);
-                UserSettingsManager.WindowSize = Size.Empty;
-                UserSettingsManager.Read();
-                Assert.Equal(new Size(500, 400), UserSettingsManager.WindowSize);
+                ExitSaves(main, main.Close);
             }
             finally
             {
