@@ -346,7 +346,7 @@ namespace every_back
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.MinimumSize = new System.Drawing.Size(235, 218);
             this.Name = "FormMain";
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Form1_FormClosing);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.FormMain_FormClosing);
             this.Load += new System.EventHandler(this.FormMain_Load);
             this.VisibleChanged += new System.EventHandler(this.FormMain_VisibleChanged);
             this.toolStrip1.ResumeLayout(false);

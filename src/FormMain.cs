@@ -112,7 +112,7 @@ namespace every_back
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void Form1_FormClosing(object sender, FormClosingEventArgs e)
+        private void FormMain_FormClosing(object sender, FormClosingEventArgs e)
         {
             if (notifyIcon.Visible && UserSettingsManager.IsClosedTask && !IsSystemShutdown)
             {
@@ -342,7 +342,7 @@ namespace every_back
             });
             MenuItem popSetting = new MenuItem("環境設定", (sender, e) =>
             {
-                CommmonSettingLoading();
+                CommonSettingLoading();
             });
             MenuItem popHelper = new MenuItem("ヘルプ", (sender, e) =>
             {
@@ -423,13 +423,13 @@ namespace every_back
             }
             else if (type == TaskButtonSettingTypes.Update)
             {
-                foreach (var btn in this.taskPanel.Controls)
+                foreach (TaskButton btn in this.taskPanel.Controls)
                 {
-                    if (((TaskButton)btn).Id == conf.Id)
+                    if (btn.Id == conf.Id)
                     {
-                        ((TaskButton)btn).Name = conf.Name;
-                        ((TaskButton)btn).TagGroup = conf.TagGroup;
-                        ((TaskButton)btn).TaskMode = conf.TaskMode;
+                        btn.Name = conf.Name;
+                        btn.TagGroup = conf.TagGroup;
+                        btn.TaskMode = conf.TaskMode;
                         this.AddTagAutoComplete(conf.TagGroup); //タグの登録
                         break;
                     }
@@ -438,11 +438,11 @@ namespace every_back
             else if (type == TaskButtonSettingTypes.Remove)
             {
                 TaskButton btn = null;
-                foreach (var t in this.taskPanel.Controls)
+                foreach (TaskButton t in this.taskPanel.Controls)
                 {
-                    if (((TaskButton)t).Id == conf.Id)
+                    if (t.Id == conf.Id)
                     {
-                        btn = (TaskButton)t;
+                        btn = t;
                         break;
                     }
                 }
@@ -734,18 +734,18 @@ namespace every_back
             this.StopReport();
 
             this.SuspendLayout();
-            foreach (var btn in this.taskPanel.Controls)
+            foreach (TaskButton btn in this.taskPanel.Controls)
             {
                 if (isAllSearch)
                 {
                     //全選択
-                    ((TaskButton)btn).Visible = true;
+                    btn.Visible = true;
                 }
                 else
                 {
                     //実行中のもの
-                    ((TaskButton)btn).Visible = (tag == "" || ((TaskButton)btn).TagGroup == tag)
-                                     && (this.SelectedTaskMode == TaskModes.None || ((TaskButton)btn).TaskMode == this.SelectedTaskMode);
+                    btn.Visible = (tag == "" || btn.TagGroup == tag)
+                                     && (this.SelectedTaskMode == TaskModes.None || btn.TaskMode == this.SelectedTaskMode);
                 }
             }
             //バックアップ新規追加ボタンの条件を一時的に変更する
@@ -791,7 +791,7 @@ namespace every_back
         ////////////////////////
         private void btnSetting_Click(object sender, EventArgs e)
         {
-            this.CommmonSettingLoading();
+            this.CommonSettingLoading();
         }
 
         private void btnInfo_Click(object sender, EventArgs e)
@@ -830,7 +830,7 @@ namespace every_back
             }
         }
 
-        private void CommmonSettingLoading()
+        private void CommonSettingLoading()
         {
             if (this.formSetting != null)
             {
