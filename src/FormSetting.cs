@@ -290,7 +290,7 @@ namespace every_back
         }
         #endregion
 
-        private void radioLocationRightTop_CheckedChanged(object sender, EventArgs e)
+        private void radioLocation_CheckedChanged(object sender, EventArgs e)
         {
             RadioButton r = (RadioButton)sender;
 
@@ -627,7 +627,7 @@ namespace every_back
             this.radioLocationLeftTop.TabStop = true;
             this.radioLocationLeftTop.Text = "左上";
             this.radioLocationLeftTop.UseVisualStyleBackColor = true;
-            this.radioLocationLeftTop.CheckedChanged += new System.EventHandler(this.radioLocationRightTop_CheckedChanged);
+            this.radioLocationLeftTop.CheckedChanged += new System.EventHandler(this.radioLocation_CheckedChanged);
             // 
             // radioLocationLeftBottom
             // 
@@ -640,7 +640,7 @@ namespace every_back
             this.radioLocationLeftBottom.TabStop = true;
             this.radioLocationLeftBottom.Text = "左下";
             this.radioLocationLeftBottom.UseVisualStyleBackColor = true;
-            this.radioLocationLeftBottom.CheckedChanged += new System.EventHandler(this.radioLocationRightTop_CheckedChanged);
+            this.radioLocationLeftBottom.CheckedChanged += new System.EventHandler(this.radioLocation_CheckedChanged);
             // 
             // radioLocationRightTop
             // 
@@ -653,7 +653,7 @@ namespace every_back
             this.radioLocationRightTop.TabStop = true;
             this.radioLocationRightTop.Text = "右上";
             this.radioLocationRightTop.UseVisualStyleBackColor = true;
-            this.radioLocationRightTop.CheckedChanged += new System.EventHandler(this.radioLocationRightTop_CheckedChanged);
+            this.radioLocationRightTop.CheckedChanged += new System.EventHandler(this.radioLocation_CheckedChanged);
             // 
             // radioLocationCenter
             // 
@@ -666,7 +666,7 @@ namespace every_back
             this.radioLocationCenter.Text = "中央";
             this.radioLocationCenter.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             this.radioLocationCenter.UseVisualStyleBackColor = true;
-            this.radioLocationCenter.CheckedChanged += new System.EventHandler(this.radioLocationRightTop_CheckedChanged);
+            this.radioLocationCenter.CheckedChanged += new System.EventHandler(this.radioLocation_CheckedChanged);
             // 
             // radioLocationRightBottom
             // 
@@ -679,7 +679,7 @@ namespace every_back
             this.radioLocationRightBottom.TabStop = true;
             this.radioLocationRightBottom.Text = "右下";
             this.radioLocationRightBottom.UseVisualStyleBackColor = true;
-            this.radioLocationRightBottom.CheckedChanged += new System.EventHandler(this.radioLocationRightTop_CheckedChanged);
+            this.radioLocationRightBottom.CheckedChanged += new System.EventHandler(this.radioLocation_CheckedChanged);
             // 
             // radioLocationCustom
             // 
@@ -692,7 +692,7 @@ namespace every_back
             this.radioLocationCustom.TabStop = true;
             this.radioLocationCustom.Text = "カスタム";
             this.radioLocationCustom.UseVisualStyleBackColor = true;
-            this.radioLocationCustom.CheckedChanged += new System.EventHandler(this.radioLocationRightTop_CheckedChanged);
+            this.radioLocationCustom.CheckedChanged += new System.EventHandler(this.radioLocation_CheckedChanged);
             // 
             // radioLocationLast
             // 
@@ -705,7 +705,7 @@ namespace every_back
             this.radioLocationLast.TabStop = true;
             this.radioLocationLast.Text = "終了時の画面位置";
             this.radioLocationLast.UseVisualStyleBackColor = true;
-            this.radioLocationLast.CheckedChanged += new System.EventHandler(this.radioLocationRightTop_CheckedChanged);
+            this.radioLocationLast.CheckedChanged += new System.EventHandler(this.radioLocation_CheckedChanged);
             // 
             // tabOthers
             // 

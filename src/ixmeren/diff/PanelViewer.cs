@@ -35,8 +35,8 @@ namespace every_back.ixmeren.diff {
 			if (width > 0) this.Width = width;
 			if (height > 0) this.Height = height;
 
-			this.MouseEnter += new EventHandler(ExGroupBox_MouseEnter);
-			this.MouseLeave += new EventHandler(ExGroupBox_MouseLeave);
+			this.MouseEnter += new EventHandler(PanelViewer_MouseEnter);
+			this.MouseLeave += new EventHandler(PanelViewer_MouseLeave);
 		
 		}
 
@@ -46,7 +46,7 @@ namespace every_back.ixmeren.diff {
 		/// </summary>
 		/// <param name="sender">コントロール</param>
 		/// <param name="e">イベント引数</param>
-		private void ExGroupBox_MouseLeave(object sender, EventArgs e) {
+		private void PanelViewer_MouseLeave(object sender, EventArgs e) {
 
 			SetControlRight();
 
@@ -58,7 +58,7 @@ namespace every_back.ixmeren.diff {
 		/// </summary>
 		/// <param name="sender">コントロール</param>
 		/// <param name="e">イベント引数</param>
-		private void ExGroupBox_MouseEnter(object sender, EventArgs e) {
+		private void PanelViewer_MouseEnter(object sender, EventArgs e) {
 
 			SetControlRight();
 
