@@ -20,8 +20,8 @@ namespace every_back.ixmeren.diff
         private const int SB_PAGEUP = 2;
         private const int SB_PAGEDOWN = 3;
         private const int SB_LINELEFT = 0;
-        private const int SB_PAGETOP = 6;
-        private const int SB_PAGEBOTTOM = 7;
+        private const int SB_TOP = 6;
+        private const int SB_BOTTOM = 7;
         private const int SB_RIGHT = 7;
         private const int WM_MOUSEWHEEL = 0x020A;
 
@@ -125,7 +125,7 @@ namespace every_back.ixmeren.diff
                 {
                     string name = file.SubItems[0].Text;
                     string size = file.SubItems[1].Text;
-                    string type1 = file.SubItems[2].Text;
+                    string fileType = file.SubItems[2].Text;
                     string date = file.SubItems[3].Text;
                     string path = file.SubItems[4].Text;
 
@@ -136,7 +136,7 @@ namespace every_back.ixmeren.diff
 
                     if (type == null)
                     {
-                        value.AppendFormat("{0}\t{1}\t{2}\t{3}\t{4}", name, size, type1, date, path);
+                        value.AppendFormat("{0}\t{1}\t{2}\t{3}\t{4}", name, size, fileType, date, path);
                     }
                     else if (type == "Name")
                     {
@@ -148,7 +148,7 @@ namespace every_back.ixmeren.diff
                     }
                     else if (type == "Type")
                     {
-                        value.Append(type1);
+                        value.Append(fileType);
                     }
                     else if (type == "Date")
                     {
@@ -527,8 +527,8 @@ namespace every_back.ixmeren.diff
                     case SB_LINEDOWN:
                     case SB_PAGEUP:
                     case SB_PAGEDOWN:
-                    case SB_PAGETOP:
-                    case SB_PAGEBOTTOM:
+                    case SB_TOP:
+                    case SB_BOTTOM:
                         {
                             SyncItemTopPosition();
                             break;

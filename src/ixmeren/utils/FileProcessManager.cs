@@ -163,10 +163,10 @@ namespace every_back.ixmeren.utils {
                 fsSource = new FileStream(src, FileMode.Open, FileAccess.Read, FileShare.Read);
                 fsTarget = new FileStream(trg, FileMode.Create, FileAccess.ReadWrite);
 
-                int bytches = 0;
-                while ((bytches = fsSource.Read(bytBuffer, 0, bytBuffer.Length)) > 0) {
+                int bytesRead = 0;
+                while ((bytesRead = fsSource.Read(bytBuffer, 0, bytBuffer.Length)) > 0) {
                     if (conf.IsCancel) break;
-                    fsTarget.Write(bytBuffer, 0, bytches);
+                    fsTarget.Write(bytBuffer, 0, bytesRead);
                 }
                 fsTarget.Close();
                 fsSource.Close();
@@ -212,10 +212,10 @@ namespace every_back.ixmeren.utils {
                 fsTarget = new FileStream(target, FileMode.Create, FileAccess.ReadWrite);
                 gzipStream = new System.IO.Compression.GZipStream(fsTarget, System.IO.Compression.CompressionMode.Compress);
 
-                int bytches = 0;
-                while ((bytches = fsSource.Read(bytBuffer, 0, bytBuffer.Length)) > 0) {
+                int bytesRead = 0;
+                while ((bytesRead = fsSource.Read(bytBuffer, 0, bytBuffer.Length)) > 0) {
                     if (conf.IsCancel) break;
-                    gzipStream.Write(bytBuffer, 0, bytches);
+                    gzipStream.Write(bytBuffer, 0, bytesRead);
                 }
                 gzipStream.Close();
                 fsTarget.Close();
@@ -256,10 +256,10 @@ namespace every_back.ixmeren.utils {
                 fsTarget = new FileStream(target, FileMode.Create, FileAccess.ReadWrite);
                 gzipStream = new System.IO.Compression.GZipStream(fsSource, System.IO.Compression.CompressionMode.Decompress);
 
-                int bytches = 0;
-                while ((bytches = gzipStream.Read(bytBuffer, 0, bytBuffer.Length)) > 0) {
+                int bytesRead = 0;
+                while ((bytesRead = gzipStream.Read(bytBuffer, 0, bytBuffer.Length)) > 0) {
                     if (conf.IsCancel) break;
-                    fsTarget.Write(bytBuffer, 0, bytches);
+                    fsTarget.Write(bytBuffer, 0, bytesRead);
                 }
                 gzipStream.Close();
                 fsTarget.Close();
@@ -377,10 +377,10 @@ namespace every_back.ixmeren.utils {
         /// <param name="dest">子フォルダ</param>
         /// <returns></returns>
         public static bool IsIncludedPath(string src, string dest) {
-            string rootClockUp = Path.GetPathRoot(dest);
+            string root = Path.GetPathRoot(dest);
             string parent = Directory.GetParent(dest).FullName;
 
-            while (rootClockUp != parent) {
+            while (root != parent) {
                 if (parent == src) return true;
 
                 parent = Directory.GetParent(parent).FullName;
