@@ -271,8 +271,7 @@ namespace every_back.ixmeren.task
                     if (conf.IsCancel == false)
                     {
                         FileProcessManager.CopyRestore(conf.RestoreFilePath, conf.RestoreDestination, ref conf);
-                        DateTime cur = DateTime.Now;
-                        conf.Message = string.Format("{0:yyyy.MM.dd HH:mm:ss} : 復元を実行しました", cur);
+                        conf.Message = string.Format("{0:yyyy.MM.dd HH:mm:ss} : 復元を実行しました", DateTime.Now);
                         conf.TaskMode = preMode == TaskModes.StandBy ? TaskModes.StandBy : TaskModes.Watch;
                         FormMain.EventListener(conf);
                     }
@@ -312,7 +311,7 @@ namespace every_back.ixmeren.task
                 DateTime checkDate = DateTime.MinValue;
                 string fileName = "";
                 string destination = "";
-                bool dispNextSchedule = true;
+                bool isChanged = true;
 
                 // 手動バックアップの場合はスキップするとしない場合は差分を取って確認する
                 if (conf.ForceBackupEnabled == false && conf.IsDiffToSaved)
@@ -320,12 +319,12 @@ namespace every_back.ixmeren.task
                     conf.TaskMode = TaskModes.Validate;
                     FormMain.EventListener(conf);
 
-                    dispNextSchedule = conf.IsCompare;
+                    isChanged = conf.IsCompare;
                     conf.TaskMode = preMode == TaskModes.StandBy ? TaskModes.StandBy : TaskModes.Watch;
                     FormMain.EventListener(conf);
                 }
 
-                if (dispNextSchedule)
+                if (isChanged)
                 {
                     conf.TaskMode = TaskModes.Backup;
                     conf.Message = "バックアップを実行しています。";
@@ -398,7 +397,6 @@ namespace every_back.ixmeren.task
                 string drive = new DirectoryInfo(conf.BackupPath).Root.Name;
                 DriveInfo dinfo = new DriveInfo(drive);
                 long available = dinfo.AvailableFreeSpace;
-                long totalsize = dinfo.TotalSize;
                 long request = conf.MonitorPathTotalSize + conf.BackupPathTotalSize;
                 if (available <= request)
                 {
@@ -444,8 +442,7 @@ namespace every_back.ixmeren.task
             while (0 < hm.List.Count)
             {
                 History h = hm.List[0];
-                int cpr = h.Date.CompareTo(dt);
-                if (0 <= cpr)
+                if (0 <= h.Date.CompareTo(dt))
                     break;
 
                 string jobPath = conf.BackupPath + Path.DirectorySeparatorChar + h.Name;
