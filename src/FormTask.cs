@@ -311,7 +311,7 @@ namespace every_back
             {
                 c.LastCheckDate = this.conf.LastCheckDate;
                 c.LastModifyName = this.conf.LastModifyName;
-                c.StrorageTermCheckDate = this.conf.StrorageTermCheckDate;
+                c.StorageTermCheckDate = this.conf.StorageTermCheckDate;
                 TaskManager.Update(c, true);
                 this.owner.TaskButtonSetting(c, TaskButtonSettingTypes.Update);
             }

@@ -199,14 +199,14 @@ namespace every_back.Tests
             Generations(c, 1, now.AddDays(-8), now.AddDays(-6));
 
             // last checked less than a day ago: nothing yet
-            c.StrorageTermCheckDate = now.AddHours(-23);
+            c.StorageTermCheckDate = now.AddHours(-23);
             TestEnv.Call(typeof(TaskManager), "TaskThreading", c);
             Assert.Equal(new[] { "gen0", "gen1" }, Remaining(c));
 
-            c.StrorageTermCheckDate = now.AddDays(-1);
+            c.StorageTermCheckDate = now.AddDays(-1);
             TestEnv.Call(typeof(TaskManager), "TaskThreading", c);
             Assert.Equal(new[] { "gen1" }, Remaining(c));
-            Assert.True(now <= c.StrorageTermCheckDate);
+            Assert.True(now <= c.StorageTermCheckDate);
             HistoryManager log = new HistoryManager(backup, c.Id);
             log.Read();
             Assert.Equal("gen1", Assert.Single(log.List).Name);
@@ -231,7 +231,7 @@ namespace every_back.Tests
                 Assert.True(RunEnds(c), "容量制限");
                 c.BackupSizeLimiter = 0;
                 c.StorageTerm = StorageTerms.Week;
-                c.StrorageTermCheckDate = now.AddDays(-1);
+                c.StorageTermCheckDate = now.AddDays(-1);
                 Assert.True(RunEnds(c), "保持期間");
                 Assert.Equal(new[] { "gen0", "gen1" }, Remaining(c));
             }

@@ -184,7 +184,7 @@ namespace every_back.ixmeren.task {
 		/// <summary>
 		/// 自動バックアップファイルの保持期間について最終チェック日時です
 		/// </summary>
-		private DateTime _strorageTermCheckDate = DateTime.MinValue;
+		private DateTime _storageTermCheckDate = DateTime.MinValue;
 
 
 		/// <summary>
@@ -520,13 +520,13 @@ namespace every_back.ixmeren.task {
 		/// <summary>
 		/// バックアップ保持期間の最終チェック日時を表します
 		/// </summary>
-		public DateTime StrorageTermCheckDate {
+		public DateTime StorageTermCheckDate {
 			
 			get {
-				return _strorageTermCheckDate;
+				return _storageTermCheckDate;
 			}
 			set {
-				_strorageTermCheckDate = value;
+				_storageTermCheckDate = value;
 			}
 		
 		}
@@ -605,14 +605,14 @@ namespace every_back.ixmeren.task {
 
 				} else if (this.IsOrderByMonthly) {
 
-					int pollingMindays = (int)this._polling / (24 * 60 * 31);
+					int pollingMonths = (int)this._polling / (24 * 60 * 31);
 
 					DateTime logNow = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1, 0, 0, 0);
 					DateTime logCheck = new DateTime(LastCheckDate.Year, LastCheckDate.Month, 1, 0, 0, 0);
 
 					int processingTime = (this.PollingTime == 0) ? System.DateTime.DaysInMonth(System.DateTime.Now.Year, System.DateTime.Now.Month) : this.PollingTime;
 
-					DateTime checking = logNow.AddMonths(-pollingMindays);
+					DateTime checking = logNow.AddMonths(-pollingMonths);
 
 					ret = (checking.CompareTo(logCheck) >= 0 && processingTime <= DateTime.Now.Day);
 
@@ -645,28 +645,28 @@ namespace every_back.ixmeren.task {
 
 					if (!this.IsCurrentDirectory) {
 
-						List<string> tmps1 = new List<string>(Directory.GetDirectories(this.MonitorPath, "*", SearchOption.AllDirectories));
-						List<string> tmps2 = new List<string>(Directory.GetDirectories(bf, "*", SearchOption.AllDirectories));
+						List<string> monitorDirs = new List<string>(Directory.GetDirectories(this.MonitorPath, "*", SearchOption.AllDirectories));
+						List<string> backupDirs = new List<string>(Directory.GetDirectories(bf, "*", SearchOption.AllDirectories));
 
-						if (tmps1.Count != tmps2.Count) return true;
+						if (monitorDirs.Count != backupDirs.Count) return true;
 
-						foreach (string tmp1 in tmps1) {
+						foreach (string monitorDir in monitorDirs) {
 							
 							//...キャンセル処理
 							if (this.IsCancel) return false;
 
-							string tmprep = tmp1.Replace(this.MonitorPath, "");
-							int ct = tmps2.FindIndex(delegate(string item) {
-								string ttt = item.Replace(bf, "");
-								return (tmprep == ttt);
+							string relativePath = monitorDir.Replace(this.MonitorPath, "");
+							int index = backupDirs.FindIndex(delegate(string item) {
+								string itemRelativePath = item.Replace(bf, "");
+								return (relativePath == itemRelativePath);
 							});
 
-							if (ct < 0) return true;
+							if (index < 0) return true;
 
-							DateTime mdate = Directory.GetCreationTime(tmp1);
-							DateTime bdate = Directory.GetCreationTime(tmps2[ct]);
+							DateTime mdate = Directory.GetCreationTime(monitorDir);
+							DateTime bdate = Directory.GetCreationTime(backupDirs[index]);
 
-							tmps2.RemoveAt(ct);
+							backupDirs.RemoveAt(index);
 
 							if (!DataCasts.IsSameTime(mdate, bdate)) return true;
 
@@ -683,24 +683,24 @@ namespace every_back.ixmeren.task {
 
 						if (mf.Count != bmf.Count) return true;
 
-						foreach (string tmp1 in mf) {
+						foreach (string monitorFile in mf) {
 
 							//...キャンセル処理
 							if (this.IsCancel) return false;
 						
-							string tmprep = tmp1.Replace(this.MonitorPath, "");
-							int ct = bmf.FindIndex(delegate(string item) {
-								string ttt = item.Replace(bf, "");
-								ttt = Regex.Replace(ttt, @"\.tcgz$", "", RegexOptions.Singleline);
-								return (tmprep == ttt);
+							string relativePath = monitorFile.Replace(this.MonitorPath, "");
+							int index = bmf.FindIndex(delegate(string item) {
+								string itemRelativePath = item.Replace(bf, "");
+								itemRelativePath = Regex.Replace(itemRelativePath, @"\.tcgz$", "", RegexOptions.Singleline);
+								return (relativePath == itemRelativePath);
 							});
 
-							if (ct < 0) return true;
+							if (index < 0) return true;
 
-							DateTime mfd = File.GetLastWriteTime(tmp1);
-							DateTime bfd = File.GetLastWriteTime(bmf[ct]);
+							DateTime mfd = File.GetLastWriteTime(monitorFile);
+							DateTime bfd = File.GetLastWriteTime(bmf[index]);
 
-							bmf.RemoveAt(ct);
+							bmf.RemoveAt(index);
 
 							if (!DataCasts.IsSameTime(mfd, bfd)) return true;
 

@@ -183,11 +183,11 @@ namespace every_back.ixmeren.task
                 if (conf.StorageTerm != StorageTerms.Nothing)
                 {
                     // 前に取った世代の生成日付から数えて一日経過していたら処理
-                    TimeSpan interval = DateTime.Now - conf.StrorageTermCheckDate;
+                    TimeSpan interval = DateTime.Now - conf.StorageTermCheckDate;
                     if (1 <= interval.Days)
                     {
                         OptimizedBackupStorageTerm(conf, ref hm, ref isUpdate);
-                        conf.StrorageTermCheckDate = DateTime.Now;
+                        conf.StorageTermCheckDate = DateTime.Now;
                     }
                 }
                 if (0 < conf.BackupSizeLimiter)

@@ -47,7 +47,7 @@ namespace every_back.ixmeren.xml {
                 c.IsCompressionSaving = DataCasts.StringToBool(Value(e, "IsCompressionSaving"));
                 c.BackupSizeLimiter = long.Parse(Value(e, "BackupSizeLimiter"));
                 c.StorageTerm = (StorageTerms)Enum.Parse(typeof(StorageTerms), Value(e, "StorageTerm"));
-                c.StrorageTermCheckDate = DataCasts.StringToDate(Value(e, "StrorageTermCheckDate"));
+                c.StorageTermCheckDate = DataCasts.StringToDate(Value(e, "StrorageTermCheckDate"));
                 c.BackupGenerationLimit = int.Parse(Value(e, "BackupGenerationLimit"));
                 c.LastCheckDate = DataCasts.StringToDate(Value(e, "LastCheckDate"));
                 c.LastModifyName = Value(e, "LastModifyName");
@@ -77,7 +77,7 @@ namespace every_back.ixmeren.xml {
                 Append(e, "IsCompressionSaving", DataCasts.BoolToString(c.IsCompressionSaving));
                 Append(e, "BackupSizeLimiter", c.BackupSizeLimiter.ToString());
                 Append(e, "StorageTerm", c.StorageTerm.ToString());
-                Append(e, "StrorageTermCheckDate", DataCasts.DateToString(c.StrorageTermCheckDate));
+                Append(e, "StrorageTermCheckDate", DataCasts.DateToString(c.StorageTermCheckDate));
                 Append(e, "BackupGenerationLimit", c.BackupGenerationLimit.ToString());
                 Append(e, "LastCheckDate", DataCasts.DateToString(c.LastCheckDate));
                 Append(e, "LastModifyName", c.LastModifyName);
