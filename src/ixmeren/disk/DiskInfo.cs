@@ -11,8 +11,7 @@ namespace every_back.ixmeren.disk
         /// <returns></returns>
         public static string[] GetDrives()
         {
-            string[] drives = Directory.GetLogicalDrives();
-            return drives;
+            return Directory.GetLogicalDrives();
         }
         public static void CheckDriveStatus(string driveName)
         {

@@ -93,11 +93,11 @@ namespace every_back.ixmeren.history {
 					while (!sr.EndOfStream) {
 
 						bufferLine = sr.ReadLine();
-						string[] temp = bufferLine.Split('\t');
+						string[] fields = bufferLine.Split('\t');
 
-						if (temp.Length == 3 && DateTime.TryParse(temp[0], out historyDateTime)) {
+						if (fields.Length == 3 && DateTime.TryParse(fields[0], out historyDateTime)) {
 
-							this.List.Add(new History(historyDateTime, temp[1].Replace(_crlf, "\r\n"), temp[2]));
+							this.List.Add(new History(historyDateTime, fields[1].Replace(_crlf, "\r\n"), fields[2]));
 
 						}
 

@@ -19,7 +19,7 @@ namespace every_back.ixmeren.setting {
 		private static Point _windowLocation = new Point(0, 0);
 		private static Size _windowSize = new Size(0, 0);
 		private static bool _isStartup = true;
-		private static int _startupWindowMode = 7;
+		private static int _startupWindowMode = WindowState.MINIMIZED_7;
 		private static bool _isClosedTask = true;
 		private static bool _isTopMost = false;
 		private static string _productSerialNumber = "";

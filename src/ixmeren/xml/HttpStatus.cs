@@ -6,9 +6,7 @@ namespace every_back.ixmeren.xml {
     public class HttpStatus {
         public static bool CheckExists(string url) {
             System.Net.WebRequest.DefaultWebProxy = null;
-            int isStatus = (int)HttpStatus.GetStatusCode(url);
-
-            return isStatus < (int)System.Net.HttpStatusCode.BadRequest;
+            return HttpStatus.GetStatusCode(url) < System.Net.HttpStatusCode.BadRequest;
         }
         // -- ステータスコードを取得する
         private static System.Net.HttpStatusCode GetStatusCode(string url) {
