@@ -157,28 +157,28 @@ namespace every_back.ixmeren
 			}
 			else if (System.IO.Directory.Exists(src.Path) && System.IO.Directory.Exists(trg.Path))
 			{
-				String[] srcDirs = System.IO.Directory.GetDirectories(src.Path, "*", System.IO.SearchOption.TopDirectoryOnly);
-				String[] trgDirs = System.IO.Directory.GetDirectories(trg.Path, "*", System.IO.SearchOption.TopDirectoryOnly);
+				String[] srcPaths = System.IO.Directory.GetDirectories(src.Path, "*", System.IO.SearchOption.TopDirectoryOnly);
+				String[] trgPaths = System.IO.Directory.GetDirectories(trg.Path, "*", System.IO.SearchOption.TopDirectoryOnly);
 				//共通データにまとめておく
 				List<diff.Difference> dirs = new List<diff.Difference>();
-				for (int i = 0; i < srcDirs.Length; i++)
+				for (int i = 0; i < srcPaths.Length; i++)
 				{
-					dirs.Add(new diff.Difference(srcDirs[i], src.Path, diff.DifferenceTypes.None));
+					dirs.Add(new diff.Difference(srcPaths[i], src.Path, diff.DifferenceTypes.None));
 				}
-				for (int i = 0; i < trgDirs.Length; i++)
+				for (int i = 0; i < trgPaths.Length; i++)
 				{
-					Boolean ck = false;
-					for (int j = 0; j < srcDirs.Length; j++)
+					Boolean duplicated = false;
+					for (int j = 0; j < srcPaths.Length; j++)
 					{
-						if (System.IO.Path.GetFileName(srcDirs[j]) == System.IO.Path.GetFileName(trgDirs[i]))
+						if (System.IO.Path.GetFileName(srcPaths[j]) == System.IO.Path.GetFileName(trgPaths[i]))
 						{
-							ck = true;
+							duplicated = true;
 							break;
 						}
 					}
 					//重複しないものだけ
-					if(!ck)
-						dirs.Add(new diff.Difference(trgDirs[i], trg.Path, diff.DifferenceTypes.None));
+					if(!duplicated)
+						dirs.Add(new diff.Difference(trgPaths[i], trg.Path, diff.DifferenceTypes.None));
 				}
 				//左右のデータ数は合わせたほうがいい
 				diff.Difference[] srcArray = new diff.Difference[dirs.Count];
@@ -187,11 +187,11 @@ namespace every_back.ixmeren
 				for (int i = 0; i < dirs.Count; i++)
 				{
 					String srcName = "";
-					for (int j = 0; j < srcDirs.Length; j++)
+					for (int j = 0; j < srcPaths.Length; j++)
 					{
-						if (dirs[i].Name == System.IO.Path.GetFileName(srcDirs[j]))
+						if (dirs[i].Name == System.IO.Path.GetFileName(srcPaths[j]))
 						{
-							srcName = System.IO.Path.GetFileName(srcDirs[j]);
+							srcName = System.IO.Path.GetFileName(srcPaths[j]);
 							break;
 						}
 					}
@@ -207,11 +207,11 @@ namespace every_back.ixmeren
 					}
 
 					String trgName = "";
-					for (int j = 0; j < trgDirs.Length; j++)
+					for (int j = 0; j < trgPaths.Length; j++)
 					{
-						if (dirs[i].Name == System.IO.Path.GetFileName(trgDirs[j]))
+						if (dirs[i].Name == System.IO.Path.GetFileName(trgPaths[j]))
 						{
-							trgName = System.IO.Path.GetFileName(trgDirs[j]);
+							trgName = System.IO.Path.GetFileName(trgPaths[j]);
 							break;
 						}
 					}
@@ -243,28 +243,28 @@ namespace every_back.ixmeren
 				}
 
 				//ファイル
-				srcDirs = System.IO.Directory.GetFiles(src.Path, "*", System.IO.SearchOption.TopDirectoryOnly);
-				trgDirs = System.IO.Directory.GetFiles(trg.Path, "*", System.IO.SearchOption.TopDirectoryOnly);
+				srcPaths = System.IO.Directory.GetFiles(src.Path, "*", System.IO.SearchOption.TopDirectoryOnly);
+				trgPaths = System.IO.Directory.GetFiles(trg.Path, "*", System.IO.SearchOption.TopDirectoryOnly);
 				//共通データにまとめておく
 				List<diff.Difference> files = new List<diff.Difference>();
-				for (int i = 0; i < srcDirs.Length; i++)
+				for (int i = 0; i < srcPaths.Length; i++)
 				{
-					files.Add(new diff.Difference(srcDirs[i], src.Path, diff.DifferenceTypes.None));
+					files.Add(new diff.Difference(srcPaths[i], src.Path, diff.DifferenceTypes.None));
 				}
-				for (int i = 0; i < trgDirs.Length; i++)
+				for (int i = 0; i < trgPaths.Length; i++)
 				{
-					Boolean ck = false;
-					for (int j = 0; j < srcDirs.Length; j++)
+					Boolean duplicated = false;
+					for (int j = 0; j < srcPaths.Length; j++)
 					{
-						if (System.IO.Path.GetFileName(srcDirs[j]) == System.IO.Path.GetFileName(trgDirs[i]))
+						if (System.IO.Path.GetFileName(srcPaths[j]) == System.IO.Path.GetFileName(trgPaths[i]))
 						{
-							ck = true;
+							duplicated = true;
 							break;
 						}
 					}
 					//重複しないものだけ
-					if(!ck)
-						files.Add(new diff.Difference(trgDirs[i], trg.Path, diff.DifferenceTypes.None));
+					if(!duplicated)
+						files.Add(new diff.Difference(trgPaths[i], trg.Path, diff.DifferenceTypes.None));
 				}
 				//左右のデータ数は合わせたほうがいい
 				srcArray = new diff.Difference[files.Count];
@@ -273,11 +273,11 @@ namespace every_back.ixmeren
 				for (int i = 0; i < files.Count; i++)
 				{
 					String srcName = "";
-					for (int j = 0; j < srcDirs.Length; j++)
+					for (int j = 0; j < srcPaths.Length; j++)
 					{
-						if (files[i].Name == System.IO.Path.GetFileName(srcDirs[j]))
+						if (files[i].Name == System.IO.Path.GetFileName(srcPaths[j]))
 						{
-							srcName = System.IO.Path.GetFileName(srcDirs[j]);
+							srcName = System.IO.Path.GetFileName(srcPaths[j]);
 							break;
 						}
 					}
@@ -293,11 +293,11 @@ namespace every_back.ixmeren
 					}
 
 					String trgName = "";
-					for (int j = 0; j < trgDirs.Length; j++)
+					for (int j = 0; j < trgPaths.Length; j++)
 					{
-						if (files[i].Name == System.IO.Path.GetFileName(trgDirs[j]))
+						if (files[i].Name == System.IO.Path.GetFileName(trgPaths[j]))
 						{
-							trgName = System.IO.Path.GetFileName(trgDirs[j]);
+							trgName = System.IO.Path.GetFileName(trgPaths[j]);
 							break;
 						}
 					}
@@ -408,28 +408,28 @@ namespace every_back.ixmeren
 					throw new Exception(args.TargetPath + "がありません");
 
 				//比較 ディレクトリ
-				String[] srcDirs = System.IO.Directory.GetDirectories(args.SourcePath, "*", System.IO.SearchOption.TopDirectoryOnly);
-				String[] trgDirs = System.IO.Directory.GetDirectories(args.TargetPath, "*", System.IO.SearchOption.TopDirectoryOnly);
+				String[] srcPaths = System.IO.Directory.GetDirectories(args.SourcePath, "*", System.IO.SearchOption.TopDirectoryOnly);
+				String[] trgPaths = System.IO.Directory.GetDirectories(args.TargetPath, "*", System.IO.SearchOption.TopDirectoryOnly);
 				//共通データにまとめておく
 				List<diff.Difference> dirs = new List<diff.Difference>();
-				for (int i = 0; i < srcDirs.Length; i++)
+				for (int i = 0; i < srcPaths.Length; i++)
 				{
-					dirs.Add(new diff.Difference(srcDirs[i], args.SourcePath, diff.DifferenceTypes.None));
+					dirs.Add(new diff.Difference(srcPaths[i], args.SourcePath, diff.DifferenceTypes.None));
 				}
-				for (int i = 0; i < trgDirs.Length; i++)
+				for (int i = 0; i < trgPaths.Length; i++)
 				{
-					Boolean ck = false;
-					for (int j = 0; j < srcDirs.Length; j++)
+					Boolean duplicated = false;
+					for (int j = 0; j < srcPaths.Length; j++)
 					{
-						if (System.IO.Path.GetFileName(srcDirs[j]) == System.IO.Path.GetFileName(trgDirs[i]))
+						if (System.IO.Path.GetFileName(srcPaths[j]) == System.IO.Path.GetFileName(trgPaths[i]))
 						{
-							ck = true;
+							duplicated = true;
 							break;
 						}
 					}
 					//重複しないものだけ
-					if(!ck)
-						dirs.Add(new diff.Difference(trgDirs[i], args.TargetPath, diff.DifferenceTypes.None));
+					if(!duplicated)
+						dirs.Add(new diff.Difference(trgPaths[i], args.TargetPath, diff.DifferenceTypes.None));
 				}
 				//左右のデータ数は合わせたほうがいい
 				args.SourceDirs = new diff.Difference[dirs.Count];
@@ -437,11 +437,11 @@ namespace every_back.ixmeren
 				for (int i = 0; i < dirs.Count; i++)
 				{
 					String srcName = "";
-					for (int j = 0; j < srcDirs.Length; j++)
+					for (int j = 0; j < srcPaths.Length; j++)
 					{
-						if (dirs[i].Name == System.IO.Path.GetFileName(srcDirs[j]))
+						if (dirs[i].Name == System.IO.Path.GetFileName(srcPaths[j]))
 						{
-							srcName = System.IO.Path.GetFileName(srcDirs[j]);
+							srcName = System.IO.Path.GetFileName(srcPaths[j]);
 							break;
 						}
 					}
@@ -450,11 +450,11 @@ namespace every_back.ixmeren
 						: new diff.Difference(dirs[i].Path, args.TargetPath, diff.DifferenceTypes.Remove);
 
 					String trgName = "";
-					for (int j = 0; j < trgDirs.Length; j++)
+					for (int j = 0; j < trgPaths.Length; j++)
 					{
-						if (dirs[i].Name == System.IO.Path.GetFileName(trgDirs[j]))
+						if (dirs[i].Name == System.IO.Path.GetFileName(trgPaths[j]))
 						{
-							trgName = System.IO.Path.GetFileName(trgDirs[j]);
+							trgName = System.IO.Path.GetFileName(trgPaths[j]);
 							break;
 						}
 					}
@@ -475,28 +475,28 @@ namespace every_back.ixmeren
 				}
 
 				//比較 ファイル
-				srcDirs = System.IO.Directory.GetFiles(args.SourcePath, "*", System.IO.SearchOption.TopDirectoryOnly);
-				trgDirs = System.IO.Directory.GetFiles(args.TargetPath, "*", System.IO.SearchOption.TopDirectoryOnly);
+				srcPaths = System.IO.Directory.GetFiles(args.SourcePath, "*", System.IO.SearchOption.TopDirectoryOnly);
+				trgPaths = System.IO.Directory.GetFiles(args.TargetPath, "*", System.IO.SearchOption.TopDirectoryOnly);
 				//共通データにまとめておく
 				List<diff.Difference> files = new List<diff.Difference>();
-				for (int i = 0; i < srcDirs.Length; i++)
+				for (int i = 0; i < srcPaths.Length; i++)
 				{
-					files.Add(new diff.Difference(srcDirs[i], args.SourcePath, diff.DifferenceTypes.None));
+					files.Add(new diff.Difference(srcPaths[i], args.SourcePath, diff.DifferenceTypes.None));
 				}
-				for (int i = 0; i < trgDirs.Length; i++)
+				for (int i = 0; i < trgPaths.Length; i++)
 				{
-					Boolean ck = false;
-					for (int j = 0; j < srcDirs.Length; j++)
+					Boolean duplicated = false;
+					for (int j = 0; j < srcPaths.Length; j++)
 					{
-						if (System.IO.Path.GetFileName(srcDirs[j]) == System.IO.Path.GetFileName(trgDirs[i]))
+						if (System.IO.Path.GetFileName(srcPaths[j]) == System.IO.Path.GetFileName(trgPaths[i]))
 						{
-							ck = true;
+							duplicated = true;
 							break;
 						}
 					}
 					//重複しないものだけ
-					if(!ck)
-						files.Add(new diff.Difference(trgDirs[i], args.TargetPath, diff.DifferenceTypes.None));
+					if(!duplicated)
+						files.Add(new diff.Difference(trgPaths[i], args.TargetPath, diff.DifferenceTypes.None));
 				}
 				//左右のデータ数は合わせたほうがいい
 				args.SourceFiles = new diff.Difference[files.Count];
@@ -505,11 +505,11 @@ namespace every_back.ixmeren
 				for (int i = 0; i < files.Count; i++)
 				{
 					String srcName = "";
-					for (int j = 0; j < srcDirs.Length; j++)
+					for (int j = 0; j < srcPaths.Length; j++)
 					{
-						if (files[i].Name == System.IO.Path.GetFileName(srcDirs[j]))
+						if (files[i].Name == System.IO.Path.GetFileName(srcPaths[j]))
 						{
-							srcName = System.IO.Path.GetFileName(srcDirs[j]);
+							srcName = System.IO.Path.GetFileName(srcPaths[j]);
 							break;
 						}
 					}
@@ -518,11 +518,11 @@ namespace every_back.ixmeren
 						: new diff.Difference(files[i].Path, args.TargetPath, diff.DifferenceTypes.Remove);
 
 					String trgName = "";
-					for (int j = 0; j < trgDirs.Length; j++)
+					for (int j = 0; j < trgPaths.Length; j++)
 					{
-						if (files[i].Name == System.IO.Path.GetFileName(trgDirs[j]))
+						if (files[i].Name == System.IO.Path.GetFileName(trgPaths[j]))
 						{
-							trgName = System.IO.Path.GetFileName(trgDirs[j]);
+							trgName = System.IO.Path.GetFileName(trgPaths[j]);
 							break;
 						}
 					}
